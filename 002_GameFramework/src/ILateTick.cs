@@ -1,0 +1,8 @@
+namespace GameFramework {
+    /// <summary>
+    /// Tick hook without arguments; shares ITickable with the other tick interfaces.
+    /// </summary>
+    public interface ILateTick : ITickable {
+        void OnLateTick();
+    }
+}
