@@ -1,7 +1,6 @@
 namespace GameFramework
 {
 	using System;
-	using GameInterface;
 
 	/// <summary>
 	/// Only code in this assembly can raise these events, through the internal Fire methods; other

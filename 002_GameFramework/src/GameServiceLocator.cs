@@ -1,6 +1,5 @@
 namespace GameFramework
 {
-    using GameInterface;
 
     /// <summary>
     /// This fixes the generic type to DataOptions, so static members like Events are shared with

@@ -1,7 +1,6 @@
 namespace GameFramework
 {
     using System;
-    using GameInterface;
 
     /// <summary>
     /// These are plain fields with no checks, so nothing here orders the flags or bounds Progress.

@@ -93,19 +93,23 @@ namespace ChartboostSDK {
                 return;
             _interstitial = false;
             Debug.Log("[Chartboost] interstitial " + location + " shown, closed");
-            if (_autoCache)
-                cacheInterstitial(location);
-            didCloseInterstitial?.Invoke(location);
+            AdScreen.CloseNextFrame(() => {
+                if (_autoCache)
+                    cacheInterstitial(location);
+                didCloseInterstitial?.Invoke(location);
+            });
         }
         public static void showRewardedVideo(CBLocation location) {
             if (!_rewardedVideo)
                 return;
             _rewardedVideo = false;
             Debug.Log("[Chartboost] rewarded video " + location + " shown, completed, closed");
-            didCompleteRewardedVideo?.Invoke(location, RewardAmount);
-            if (_autoCache)
-                cacheRewardedVideo(location);
-            didCloseRewardedVideo?.Invoke(location);
+            AdScreen.CloseNextFrame(() => {
+                didCompleteRewardedVideo?.Invoke(location, RewardAmount);
+                if (_autoCache)
+                    cacheRewardedVideo(location);
+                didCloseRewardedVideo?.Invoke(location);
+            });
         }
     }
 }

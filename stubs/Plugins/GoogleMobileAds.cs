@@ -124,7 +124,7 @@ namespace GoogleMobileAds.Api {
                 return;
             _loaded = false;
             Debug.Log("[Admob] interstitial " + _id + " shown, closed");
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
+            AdScreen.CloseNextFrame(() => OnAdClosed?.Invoke(this, EventArgs.Empty));
         }
         public void Destroy() {
             _loaded = false;
@@ -155,8 +155,10 @@ namespace GoogleMobileAds.Api {
                 return;
             _loaded = false;
             Debug.Log("[Admob] rewarded video " + _id + " shown, rewarded, closed");
-            OnAdRewarded?.Invoke(this, new Reward());
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
+            AdScreen.CloseNextFrame(() => {
+                OnAdRewarded?.Invoke(this, new Reward());
+                OnAdClosed?.Invoke(this, EventArgs.Empty);
+            });
         }
     }
 }

@@ -48,7 +48,7 @@ namespace UnityEngine.Advertisements {
             if (!IsReady(placementId))
                 return;
             Debug.Log("[UnityAds] " + placementId + " shown, finished");
-            showOptions?.resultCallback?.Invoke(ShowResult.Finished);
+            AdScreen.CloseNextFrame(() => showOptions?.resultCallback?.Invoke(ShowResult.Finished));
         }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using GameFramework.Ads.Networks;
-using GameFramework.RemoteConfig;
 using UnityEngine;
 using GameFramework.Modules;
 using GameFramework.Common;
@@ -58,7 +57,7 @@ namespace GameFramework.Ads
             
             _handle = HandleBase<HandleCoroutine>.CreateGlobal("Ads");
 
-            _data = Game.Core.Get<DataAds>();
+            _data = GameServiceLocator<DataOptions>.Core.Get<DataAds>();
 
             GameServiceLocator<DataOptions>.Application.OnChangeOptions += OnChangeOptions;
 

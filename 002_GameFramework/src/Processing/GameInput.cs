@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace GameFramework.Processing
 {
-    public abstract class GameInput : IModuleInput
+    public abstract class GameInput : IModuleInput, ITick, IAwake
     {
         public enum InputMode
         {

@@ -11,7 +11,7 @@ namespace GameFramework.Processing
         {
             data = GameServiceLocator<DataOptions>.Get<DataLaunches>();
             // Creates the launch data on the first run when none is registered yet.
-            if (data == null) data = Game.Core.Add<DataLaunches>();
+            if (data == null) data = GameServiceLocator<DataOptions>.Core.Add<DataLaunches>();
 
             var now = DateTime.Now;
             data.Launches++;

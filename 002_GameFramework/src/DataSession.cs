@@ -1,0 +1,47 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+namespace GameFramework
+{
+    /// <summary>
+    /// Data saved as JSON (JsonUtility's field rules) to persistentDataPath/TypeName.json; the
+    /// core loads it from there when it creates one.
+    /// </summary>
+    [Serializable]
+    public abstract class DataSession
+    {
+        public void Save()
+        {
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.WriteAllText(FilePath(GetType()), JsonUtility.ToJson(this));
+        }
+
+        /// <summary>
+        /// A missing or unreadable save gives the type's defaults; an unreadable one is logged.
+        /// </summary>
+        internal static DataSession Load(Type type)
+        {
+            var data = (DataSession) Activator.CreateInstance(type);
+            var path = FilePath(type);
+            if (!File.Exists(path))
+                return data;
+
+            try
+            {
+                JsonUtility.FromJsonOverwrite(File.ReadAllText(path), data);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                data = (DataSession) Activator.CreateInstance(type);
+            }
+            return data;
+        }
+
+        private static string FilePath(Type type)
+        {
+            return Path.Combine(Application.persistentDataPath, type.Name + ".json");
+        }
+    }
+}

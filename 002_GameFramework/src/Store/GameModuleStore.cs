@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using Billing;
+using GameFramework.Modules;
+
+namespace GameFramework.Store
+{
+    /// <summary>
+    /// Store over the billing service, selling the AppConfig's products. A paid purchase sets
+    /// Options.Purchased; an unpaid one fails with a reason that is not a cancel.
+    /// </summary>
+    public class GameModuleStore : IGameStore, IAwake
+    {
+        private readonly List<StoreProduct> _products;
+
+        public event Action OnInitializationComplete;
+        public event Action<StoreFailuerReason> OnInitializationFailed;
+        public event Action<StoreProduct> OnPurchaseBegin;
+        public event Action<StoreProduct> OnPurchaseComplete;
+        public event Action<StoreProduct, StoreFailuerReason> OnPurchaseFailed;
+        public event Action OnRestoreBegin;
+        public event Action OnRestoreComplete;
+
+        public bool Initialized { get; private set; }
+        public StoreFailuerReason LastError { get; private set; }
+
+        public Type ServiceInterface => typeof(IGameStore);
+
+        public GameModuleStore()
+        {
+            var config = GameServiceLocator<DataOptions>.Get<AppConfig>();
+            _products = config != null && config.Products != null ? config.Products : new List<StoreProduct>();
+            Initialized = true;
+        }
+
+        public void OnAwake()
+        {
+            OnInitializationComplete?.Invoke();
+        }
+
+        public void Purchase(string itemName)
+        {
+            var product = GetProduct(itemName) ?? new StoreProduct { name = itemName };
+            OnPurchaseBegin?.Invoke(product);
+
+            BillingService.Purchase(itemName, paid =>
+            {
+                if (paid)
+                {
+                    GameServiceLocator<DataOptions>.Options.Purchased = true;
+                    OnPurchaseComplete?.Invoke(product);
+                }
+                else
+                {
+                    LastError = new StoreFailuerReason { canceled = false };
+                    OnPurchaseFailed?.Invoke(product, LastError);
+                }
+            });
+        }
+
+        /// <summary>
+        /// Every restored product is reported as a completed purchase.
+        /// </summary>
+        public void RestorePurchases()
+        {
+            OnRestoreBegin?.Invoke();
+
+            BillingService.Restore(ids =>
+            {
+                foreach (var id in ids)
+                    OnPurchaseComplete?.Invoke(GetProduct(id) ?? new StoreProduct { name = id });
+                OnRestoreComplete?.Invoke();
+            });
+        }
+
+        public StoreProduct GetProduct(string itemName)
+        {
+            return _products.Find(product => product.name == itemName);
+        }
+    }
+}
