@@ -573,6 +573,7 @@ namespace Sources
             CRASHING = 2,
             PARKING = 3,
             INCORRECT_PARKING = 4,
+            STOP = 5,
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using GameFramework.Attributes;
 using GameFramework;
+using Extentions;
 
 namespace Sources
 {

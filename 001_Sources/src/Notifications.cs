@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using GameFramework;
 using GameFramework.Attributes;
+using GS = GameFramework.GameServiceLocator;
 
 namespace Sources
 {

@@ -1,5 +1,6 @@
 using GameFramework;
 using UnityEngine;
+using GS = GameFramework.GameServiceLocator;
 
 namespace Sources
 { 

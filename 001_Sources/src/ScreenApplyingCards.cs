@@ -6,7 +6,6 @@ using GameFramework;
 using GameFramework.UI;
 
 using GameFramework.Attributes;
-using UnityEngine.Sprites;
 
 namespace Sources
 {

@@ -1,5 +1,4 @@
 using GameFramework;
-using GameFramework.UI.Core;
 using GameFramework.Attributes;
 
 using UnityEngine;

@@ -2,7 +2,6 @@ using GameFramework;
 using GameFramework.Attributes;
 using GameFramework.Modules;
 using GameFramework.UI;
-using GameFramework.UI.Windows;
 using UnityEngine;
 using UnityEngine.UI;
 

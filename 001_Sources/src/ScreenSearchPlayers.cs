@@ -4,6 +4,7 @@ using UnityEngine;
 using GameFramework;
 using GameFramework.Attributes;
 using System.Collections.Generic;
+using Extentions;
 
 namespace Sources
 {

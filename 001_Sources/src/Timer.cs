@@ -1,6 +1,7 @@
 using GameFramework;
 using GameFramework.Common;
 using GameFramework.Attributes;
+using Extentions;
 
 namespace Sources
 {

@@ -4,7 +4,6 @@ using GameFramework;
 using UnityEngine;
 using GameFramework.Modules;
 using UnityEngine.UI;
-using GameFramework.Utilities;
 using GameFramework.UI;
 using GameFramework.Attributes;
 

@@ -25,6 +25,8 @@ namespace GameFramework.Ads.Networks {
         }
         void OnRewarded(ShowResult showResult) {
             _events.OnRewardedComplete();
+            // The result comes when the video is closed; the module waits for that close.
+            _events.OnRewardedClose();
         }
         public override bool IsReadyRewarded => Advertisement.IsReady(rewardedVideo);
     }

@@ -1,0 +1,8 @@
+namespace Sources
+{
+    public enum CardType
+    {
+        RARE_CARD = 0,
+        GOLD_CARD = 1,
+    }
+}

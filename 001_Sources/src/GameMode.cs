@@ -1,0 +1,8 @@
+namespace Sources
+{
+    public enum GameMode
+    {
+        SINGLEPLAYER = 0,
+        MULTIPLAYER = 1,
+    }
+}
