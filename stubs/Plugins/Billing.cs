@@ -23,12 +23,13 @@ namespace Billing {
             if (isPaid && !_paid.Contains(productId))
                 _paid.Add(productId);
             Debug.Log("[Billing] purchase " + productId + ": " + (isPaid ? "paid" : "unpaid"));
-            paid?.Invoke(isPaid);
+            NextFrame.Run(() => paid?.Invoke(isPaid));
         }
 
         public static void Restore(Action<string[]> restored) {
             Debug.Log("[Billing] restore: " + (_paid.Count > 0 ? string.Join(", ", _paid) : "nothing paid"));
-            restored?.Invoke(_paid.ToArray());
+            var ids = _paid.ToArray();
+            NextFrame.Run(() => restored?.Invoke(ids));
         }
     }
 }

@@ -93,7 +93,7 @@ namespace ChartboostSDK {
                 return;
             _interstitial = false;
             Debug.Log("[Chartboost] interstitial " + location + " shown, closed");
-            AdScreen.CloseNextFrame(() => {
+            NextFrame.Run(() => {
                 if (_autoCache)
                     cacheInterstitial(location);
                 didCloseInterstitial?.Invoke(location);
@@ -104,7 +104,7 @@ namespace ChartboostSDK {
                 return;
             _rewardedVideo = false;
             Debug.Log("[Chartboost] rewarded video " + location + " shown, completed, closed");
-            AdScreen.CloseNextFrame(() => {
+            NextFrame.Run(() => {
                 didCompleteRewardedVideo?.Invoke(location, RewardAmount);
                 if (_autoCache)
                     cacheRewardedVideo(location);

@@ -124,7 +124,7 @@ namespace GoogleMobileAds.Api {
                 return;
             _loaded = false;
             Debug.Log("[Admob] interstitial " + _id + " shown, closed");
-            AdScreen.CloseNextFrame(() => OnAdClosed?.Invoke(this, EventArgs.Empty));
+            NextFrame.Run(() => OnAdClosed?.Invoke(this, EventArgs.Empty));
         }
         public void Destroy() {
             _loaded = false;
@@ -155,7 +155,7 @@ namespace GoogleMobileAds.Api {
                 return;
             _loaded = false;
             Debug.Log("[Admob] rewarded video " + _id + " shown, rewarded, closed");
-            AdScreen.CloseNextFrame(() => {
+            NextFrame.Run(() => {
                 OnAdRewarded?.Invoke(this, new Reward());
                 OnAdClosed?.Invoke(this, EventArgs.Empty);
             });

@@ -48,7 +48,7 @@ namespace UnityEngine.Advertisements {
             if (!IsReady(placementId))
                 return;
             Debug.Log("[UnityAds] " + placementId + " shown, finished");
-            AdScreen.CloseNextFrame(() => showOptions?.resultCallback?.Invoke(ShowResult.Finished));
+            NextFrame.Run(() => showOptions?.resultCallback?.Invoke(ShowResult.Finished));
         }
     }
 }

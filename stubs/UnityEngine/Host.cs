@@ -37,7 +37,7 @@ namespace UnityEngine
             Physics.Reset();
         }
 
-        /// <summary>Runs one frame: fixed steps with physics, Starts, Update, coroutines, LateUpdate, destroys.</summary>
+        /// <summary>Runs one frame: fixed steps with physics, Starts, Update, coroutines, LateUpdate, OnGUI, destroys.</summary>
         public static void Frame(float dt = 1f / 60f)
         {
             Time.BeginFrame(dt);
@@ -61,6 +61,7 @@ namespace UnityEngine
                 if (co.Ready && !co.owner.destroyed && co.owner.gameObject.activeInHierarchy) co.Step();
             coroutines.RemoveAll(c => c.done);
             Broadcast("LateUpdate");
+            Broadcast("OnGUI");
             foreach (var entry in destroyQueue.ToArray())
                 if (entry.time <= Time.time)
                 {

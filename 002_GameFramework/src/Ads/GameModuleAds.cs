@@ -81,9 +81,9 @@ namespace GameFramework.Ads
         {
             if (dataOptions.Purchased)
             {
+                HideBanner();
                 _interstitail = AdState.Disable;
                 _banner = AdState.Disable;
-                HideBanner();
             }
             
             if (dataOptions.PrivacyDataConsent == PrivacyDataConsent.Granted || dataOptions.PrivacyDataConsent == PrivacyDataConsent.Denied)
