@@ -69,40 +69,40 @@ namespace Example
         }
 
         /// <summary>
-        /// Calls what a button wired in the scene calls. A settings switch also flips itself after
-        /// the screen has read it, as its button's second listener does.
+        /// Taps a button by its path on the shown screen (Screen/child/button), or calls what a
+        /// button wired in the scene calls (Screen.Method [arg]). An exception is logged, as Unity
+        /// logs one from a button.
         /// </summary>
         static void Click(string target, string arg)
         {
-            var parts = target.Split('.');
-            var component = Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(c => c.GetType().Name == parts[0]);
-            var method = component?.GetType().GetMethod(parts[1], BindingFlags.Instance | BindingFlags.Public);
-            if (method == null)
+            var parts = target.Split('/', 2);
+            var type = parts.Length == 2 ? parts[0] : target.Split('.')[0];
+            var component = Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(c => c.GetType().Name == type);
+            try
             {
-                Console.WriteLine("No such button: " + target);
-                return;
+                if (parts.Length == 2)
+                {
+                    var button = component?.transform.Find(parts[1])?.GetComponent<Button>();
+                    if (button == null || !button.gameObject.activeInHierarchy || !button.interactable)
+                        Console.WriteLine("No button to tap: " + target);
+                    else
+                        button.onClick.Invoke();
+                    return;
+                }
+                var method = component?.GetType().GetMethod(target.Split('.')[1], BindingFlags.Instance | BindingFlags.Public);
+                if (method == null)
+                {
+                    Console.WriteLine("No such button: " + target);
+                    return;
+                }
+                var parameters = method.GetParameters();
+                var values = parameters.Length == 0 ? new object[0]
+                    : new[] {Convert.ChangeType(arg, parameters[0].ParameterType, CultureInfo.InvariantCulture)};
+                method.Invoke(component, values);
             }
-            var parameters = method.GetParameters();
-            var values = parameters.Length == 0 ? new object[0]
-                : new[] {Convert.ChangeType(arg, parameters[0].ParameterType, CultureInfo.InvariantCulture)};
-            method.Invoke(component, values);
-
-            var switchField = SwitchOf(parts[1]);
-            if (component is ScreenSettings && switchField != null)
-                ((SwitchAnim) component.GetType().GetField(switchField, BindingFlags.Instance | BindingFlags.NonPublic)
-                    .GetValue(component)).AnimateSwitch(true);
-        }
-
-        static string SwitchOf(string method)
-        {
-            switch (method)
+            catch (TargetInvocationException e)
             {
-                case "OnSoundMuteToggle": return "sound_mute_toggle";
-                case "OnMusicMuteToggle": return "music_mute_toggle";
-                case "OnVibrationToggle": return "vibration_toggle";
-                case "OnNotificationsToggle": return "notifications_toggle";
-                case "OnCheckmarkLanguage": return "language_en_ru_toggle";
-                default: return null;
+                Debug.LogException(e.InnerException);
             }
         }
 
@@ -127,6 +127,8 @@ namespace Example
                     if (image.overrideSprite)
                         Console.WriteLine("  " + Path(image.transform, ui.transform) + ": <" + image.overrideSprite.name + ">");
                 }
+                foreach (var toggle in ui.GetComponentsInChildren<SwitchAnim>())
+                    Console.WriteLine("  " + Path(toggle.transform, ui.transform) + ": " + (toggle.isOn ? "on" : "off"));
                 foreach (var button in ui.GetComponentsInChildren<Button>())
                 {
                     if (!button.interactable)

@@ -81,6 +81,7 @@ namespace Example
                 }
             }
             BuildConsentWindow(canvas);
+            WireButtons();
 
             var scene = new GameObject("MainScene");
             scene.SetActive(false);
@@ -175,6 +176,56 @@ namespace Example
 
             var money = Prefab("Prefabs/MoneyAwarding");
             Child(money.transform, "Coins").AddComponent<MoneyAwardEffectBehaviour>();
+        }
+
+        /// <summary>
+        /// The buttons whose listeners the scene sets: garage slots pick, settings switches flip
+        /// after the screen has read them, daily claim buttons claim their day.
+        /// </summary>
+        static void WireButtons()
+        {
+            var garage = Object.FindObjectsOfType<ScreenGarage>(true)[0];
+            foreach (var inGarage in new[] {false, true})
+            {
+                for (int i = 0; i < ListSizes[inGarage ? "GarageMachinesSlots" : "ActiveMachinesSlots"]; i++)
+                {
+                    int slot = i;
+                    bool garageSlot = inGarage;
+                    Find<Button>(garage, (inGarage ? "GarageMachinesSlots" : "ActiveMachinesSlots") + i + "/button_slot").onClick.AddListener(() =>
+                    {
+                        garage.OnSetNextIndexPickingSlot(slot);
+                        garage.OnPickMachine(garageSlot);
+                    });
+                }
+            }
+
+            var settings = Object.FindObjectsOfType<ScreenSettings>(true)[0];
+            foreach (var (name, handler) in new (string, Action)[]
+            {
+                ("sound_mute_toggle", settings.OnSoundMuteToggle), ("music_mute_toggle", settings.OnMusicMuteToggle),
+                ("vibration_toggle", settings.OnVibrationToggle), ("notifications_toggle", settings.OnNotificationsToggle),
+                ("language_en_ru_toggle", settings.OnCheckmarkLanguage),
+            })
+            {
+                var toggle = Find<SwitchAnim>(settings, name);
+                toggle.gameObject.AddComponent<Button>().onClick.AddListener(() =>
+                {
+                    handler();
+                    toggle.AnimateSwitch(true);
+                });
+            }
+
+            var daily = Object.FindObjectsOfType<WindowDailyBonus>(true)[0];
+            for (int i = 0; i < ListSizes["dailyBonusElementUIs"]; i++)
+            {
+                int day = i + 1;
+                Find<Button>(daily, "dailyBonusElementUIs" + i + "/claim_button").onClick.AddListener(() => daily.OnClaimBonus(day));
+            }
+        }
+
+        static T Find<T>(Component root, string path)
+        {
+            return root.transform.Find(path).GetComponent<T>();
         }
 
         static void BuildConsentWindow(Transform canvas)
