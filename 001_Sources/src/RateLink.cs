@@ -8,11 +8,8 @@ namespace Stores
     /// </summary>
     public class RateLink : IStoreLinks, ICreateOnRequest
     {
-        // No package id is given anywhere in the project; this one stands for the game's.
-        private const string PackageName = "com.sources.carparking";
-
-        public string Market => "market://details?id=" + PackageName;
-        public string Url => "https://play.google.com/store/apps/details?id=" + PackageName;
+        public string Market => "market://details?id=" + Application.identifier;
+        public string Url => "https://play.google.com/store/apps/details?id=" + Application.identifier;
 
         public void Open()
         {

@@ -9,7 +9,7 @@ public static class LocalNotification {
     /// One scheduled notification; RepeatMs is 0 for a one-time notification.
     /// </summary>
     public record Notification(int Id, long DelayMs, long RepeatMs, string Title, string Message,
-        Color32 BgColor, bool Sound, bool Vibrate, bool Lights, string BigIcon, string SoundName);
+        bool Sound, bool Vibrate, bool Lights);
 
     static readonly List<Notification> _scheduled = new List<Notification>();
 
@@ -17,15 +17,13 @@ public static class LocalNotification {
 
     public static void SendNotification(int id, long delayMs, string title, string message,
             Color32 bgColor, bool sound, bool vibrate, bool lights, string bigIcon, string soundName) {
-        Schedule(new Notification(id, delayMs, 0, title, message, bgColor, sound, vibrate, lights,
-            bigIcon, soundName));
+        Schedule(new Notification(id, delayMs, 0, title, message, sound, vibrate, lights));
     }
 
     public static void SendRepeatingNotification(int id, long delayMs, long timeoutMs, string title,
             string message, Color32 bgColor, bool sound, bool vibrate, bool lights, string bigIcon,
             string soundName) {
-        Schedule(new Notification(id, delayMs, timeoutMs, title, message, bgColor, sound, vibrate,
-            lights, bigIcon, soundName));
+        Schedule(new Notification(id, delayMs, timeoutMs, title, message, sound, vibrate, lights));
     }
 
     public static void CancelNotification(int id) {

@@ -176,20 +176,17 @@ namespace UnityEngine
         private static float frameDelta;
 
         public static float deltaTime => Host.inFixedStep ? fixedDeltaTime : frameDelta;
-        public static float unscaledDeltaTime { get; private set; }
         public static float time => Host.inFixedStep ? fixedTime : frameTime;
         public static float unscaledTime { get; private set; }
         public static float fixedTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
         private static float frameTime;
 
         internal static void BeginFrame(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt;
             unscaledTime += dt;
             frameDelta = dt * timeScale;
             frameTime += frameDelta;
@@ -197,7 +194,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            frameDelta = unscaledDeltaTime = unscaledTime = fixedTime = frameTime = 0;
+            frameDelta = unscaledTime = fixedTime = frameTime = 0;
             fixedDeltaTime = 0.02f;
             timeScale = 1f;
             frameCount = 0;
@@ -210,7 +207,6 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -226,7 +222,6 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) => up[button];
         public static int touchCount => touchList.Length;
         public static Touch GetTouch(int index) => touchList[index];
-        public static Touch[] touches => (Touch[])touchList.Clone();
 
         /// <summary>Host: presses or releases a mouse button; Down/Up hold for the next frame.</summary>
         public static void SetMouseButton(int button, bool pressed)
@@ -260,20 +255,17 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.Out.WriteLine(message?.ToString() ?? "Null");
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Console.Out.WriteLine("Warning: " + (message ?? "Null"));
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Console.Out.WriteLine("Error: " + (message ?? "Null"));
-        public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(Exception exception) => Console.Out.WriteLine("Exception: " + exception);
-        public static void LogException(Exception exception, Object context) => LogException(exception);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
     }
 
     public static class Application
     {
         public static bool isEditor => false;
-        public static bool isPlaying => true;
+
+        /// <summary>Unity's application id; here the name of the program's entry assembly.</summary>
+        public static string identifier => System.Reflection.Assembly.GetEntryAssembly()?.GetName().Name ?? "";
 
         /// <summary>Env UNITY_PERSISTENT_DATA_PATH, else &lt;current dir&gt;/PersistentData (read on every access).</summary>
         public static string persistentDataPath
@@ -324,10 +316,7 @@ namespace UnityEngine
     // Values as in Unity, so saved numbers keep their meaning.
     public enum SystemLanguage
     {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English,
-        Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian,
-        Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian,
-        Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified,
-        ChineseTraditional, Unknown
+        Chinese = 6, English = 10, French = 14, German = 15, Italian = 21, Japanese = 22, Korean = 23,
+        Portuguese = 28, Russian = 30, Spanish = 34, Ukrainian = 38
     }
 }

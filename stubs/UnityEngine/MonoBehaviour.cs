@@ -61,11 +61,6 @@ namespace UnityEngine
             foreach (var co in Host.coroutines) if (co.owner == this && co.routine == routine) co.done = true;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.owner == this) routine.done = true;
-        }
-
         /// <summary>Stops the routines whose iterator came from the named method.</summary>
         public void StopCoroutine(string methodName)
         {
@@ -78,19 +73,15 @@ namespace UnityEngine
         {
             foreach (var co in Host.coroutines) if (co.owner == this) co.done = true;
         }
-
-        public static void print(object message) => Debug.Log(message);
     }
 
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
@@ -140,8 +131,6 @@ namespace UnityEngine
                     if (m.Name == key.Item2 && m.GetParameters().Length <= 1 && !m.IsAbstract && !m.ContainsGenericParameters) return m;
             return null;
         });
-
-        internal static bool Has(Object target, string name) => Find(target.GetType(), name) != null;
 
         /// <summary>Calls the message if the class has it; exceptions are logged as Unity does.</summary>
         internal static void Call(Object target, string name, object arg = null)

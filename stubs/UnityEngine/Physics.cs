@@ -14,8 +14,7 @@ namespace UnityEngine
     {
         None = 0,
         FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64
     }
 
     /// <summary>
@@ -41,8 +40,6 @@ namespace UnityEngine
         public float maxAngularVelocity { get; set; } = 7f;
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
-        public Vector3 position => transform.position;
-        public Quaternion rotation => transform.rotation;
 
         /// <summary>Set explicitly, or from the bounding box (in this body's frame) of its box colliders: Iy = m(sx²+sz²)/12...</summary>
         public Vector3 inertiaTensor
@@ -50,8 +47,6 @@ namespace UnityEngine
             get => inertia ?? ComputeInertia();
             set => inertia = value;
         }
-
-        public void ResetInertiaTensor() => inertia = null;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
@@ -162,16 +157,11 @@ namespace UnityEngine
     public class Collision
     {
         public Collider collider { get; internal set; }
-        public Rigidbody rigidbody { get; internal set; }
-        public Vector3 relativeVelocity { get; internal set; }
-        public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
-        public Transform transform => rigidbody != null ? rigidbody.transform : collider.transform;
     }
 
     public struct RaycastHit
     {
         public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
         public Collider collider { get; internal set; }
         public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
         public Transform transform => rigidbody != null ? rigidbody.transform : collider != null ? collider.transform : null;
@@ -223,21 +213,10 @@ namespace UnityEngine
                 }
                 else
                 {
-                    Send(a, "OnCollisionEnter", Contact(b, a));
-                    Send(b, "OnCollisionEnter", Contact(a, b));
+                    Send(a, "OnCollisionEnter", new Collision { collider = b });
+                    Send(b, "OnCollisionEnter", new Collision { collider = a });
                 }
             }
-        }
-
-        private static Collision Contact(Collider other, Collider self)
-        {
-            var rb = other.attachedRigidbody;
-            var own = self.attachedRigidbody;
-            return new Collision
-            {
-                collider = other, rigidbody = rb,
-                relativeVelocity = (own != null ? own.velocity : Vector3.zero) - (rb != null ? rb.velocity : Vector3.zero)
-            };
         }
 
         // Messages go to the collider's object and, when different, its rigidbody's object.
@@ -303,17 +282,13 @@ namespace UnityEngine
                 if (miss || tMin < 0 || tMin > best) continue;
                 best = tMin;
                 found = true;
-                hitInfo = new RaycastHit { point = ray.GetPoint(tMin), distance = tMin, collider = box };
+                hitInfo = new RaycastHit { point = ray.GetPoint(tMin), collider = box };
             }
             return found;
         }
     }
 
-    public class Collider2D : Behaviour
-    {
-        [SerializeField] private bool m_IsTrigger;
-        public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
-    }
+    public class Collider2D : Behaviour { }
 
     /// <summary>A rectangle in the x-y plane turned by the transform's z angle; world scale applied.</summary>
     public class BoxCollider2D : Collider2D
@@ -328,10 +303,8 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Vector2 point { get; internal set; }
-        public float distance { get; internal set; }
         public Collider2D collider { get; internal set; }
         public Transform transform => collider != null ? collider.transform : null;
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public static class Physics2D
@@ -364,7 +337,7 @@ namespace UnityEngine
                 }
                 if (miss || tMin >= best) continue;
                 best = tMin;
-                result = new RaycastHit2D { point = origin + dir * tMin, distance = tMin, collider = box };
+                result = new RaycastHit2D { point = origin + dir * tMin, collider = box };
             }
             return result;
         }
@@ -377,13 +350,11 @@ namespace UnityEngine
         [SerializeField] private bool m_Orthographic;
         [SerializeField] private float m_OrthographicSize = 5f;
         [SerializeField] private float m_NearClipPlane = 0.3f;
-        [SerializeField] private float m_FarClipPlane = 1000f;
 
         public float fieldOfView { get => m_FieldOfView; set => m_FieldOfView = value; }
         public bool orthographic { get => m_Orthographic; set => m_Orthographic = value; }
         public float orthographicSize { get => m_OrthographicSize; set => m_OrthographicSize = value; }
         public float nearClipPlane { get => m_NearClipPlane; set => m_NearClipPlane = value; }
-        public float farClipPlane { get => m_FarClipPlane; set => m_FarClipPlane = value; }
         public float aspect => (float)Screen.width / Screen.height;
 
         /// <summary>The first enabled camera on an active object tagged "MainCamera".</summary>

@@ -7,7 +7,6 @@ using UnityEngine.Events;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     /// <summary>Runtime listeners only (they are not copied by Instantiate, as in Unity).</summary>
     [Serializable]
@@ -16,8 +15,6 @@ namespace UnityEngine.Events
         private List<UnityAction> listeners;
 
         public void AddListener(UnityAction call) => (listeners ??= new List<UnityAction>()).Add(call);
-        public void RemoveListener(UnityAction call) => listeners?.Remove(call);
-        public void RemoveAllListeners() => listeners?.Clear();
 
         public void Invoke()
         {
@@ -25,49 +22,30 @@ namespace UnityEngine.Events
             foreach (var call in listeners.ToArray()) call();
         }
     }
-
-    [Serializable]
-    public class UnityEvent<T0>
-    {
-        private List<UnityAction<T0>> listeners;
-
-        public void AddListener(UnityAction<T0> call) => (listeners ??= new List<UnityAction<T0>>()).Add(call);
-        public void RemoveListener(UnityAction<T0> call) => listeners?.Remove(call);
-        public void RemoveAllListeners() => listeners?.Clear();
-
-        public void Invoke(T0 arg0)
-        {
-            if (listeners == null) return;
-            foreach (var call in listeners.ToArray()) call(arg0);
-        }
-    }
 }
 
 namespace UnityEngine
 {
-    /// <summary>Play records the clip name; nothing moves, so isPlaying stays false.</summary>
+    /// <summary>Play records and logs the clip name; nothing moves.</summary>
     public class Animation : Behaviour
     {
         public string lastPlayed { get; private set; }
-        public bool isPlaying => false;
 
         public bool Play() => Play("default");
 
         public bool Play(string animation)
         {
             lastPlayed = animation;
+            Debug.Log("Animation: " + name + " plays " + animation);
             return true;
         }
-
-        public void Stop() { }
     }
 
-    /// <summary>Holds the clip and flags; a played clip counts as playing for its length (or until Stop if looping).</summary>
+    /// <summary>Holds the clip and flags and logs Play; a played clip counts as playing for its length (for good if looping).</summary>
     public class AudioSource : Behaviour
     {
         [SerializeField] private AudioClip m_Clip;
         [SerializeField] private float m_Volume = 1f;
-        [SerializeField] private float m_Pitch = 1f;
         [SerializeField] private bool m_Loop;
         [SerializeField] private bool m_Mute;
         private bool playing;
@@ -75,7 +53,6 @@ namespace UnityEngine
 
         public AudioClip clip { get => m_Clip; set => m_Clip = value; }
         public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
-        public float pitch { get => m_Pitch; set => m_Pitch = value; }
         public bool loop { get => m_Loop; set => m_Loop = value; }
         public bool mute { get => m_Mute; set => m_Mute = value; }
         public bool isPlaying => playing && clip != null && (loop || Time.unscaledTime - startedAt < clip.length);
@@ -84,9 +61,9 @@ namespace UnityEngine
         {
             playing = clip != null;
             startedAt = Time.unscaledTime;
+            Debug.Log("AudioSource: " + gameObject.name + " plays " + (clip ? clip.name : "nothing"));
         }
 
-        public void Stop() => playing = false;
         public void PlayOneShot(AudioClip clip) { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
@@ -133,47 +110,20 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        [Serializable]
-        public class SliderEvent : UnityEvent<float> { }
-
         [SerializeField] private float m_MinValue;
         [SerializeField] private float m_MaxValue = 1f;
         [SerializeField] private float m_Value;
-        [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
 
-        public float minValue { get => m_MinValue; set { m_MinValue = value; this.value = m_Value; } }
-        public float maxValue { get => m_MaxValue; set { m_MaxValue = value; this.value = m_Value; } }
-        public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-
-        public float value
-        {
-            get => m_Value;
-            set
-            {
-                float v = Mathf.Clamp(value, m_MinValue, m_MaxValue);
-                if (v == m_Value) return;
-                m_Value = v;
-                m_OnValueChanged.Invoke(v);
-            }
-        }
+        public float value { get => m_Value; set => m_Value = Mathf.Clamp(value, m_MinValue, m_MaxValue); }
     }
 }
 
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler { }
-
-    public interface IPointerClickHandler : IEventSystemHandler
+    public interface IPointerClickHandler
     {
         void OnPointerClick(PointerEventData eventData);
     }
 
-    public class EventSystem : MonoBehaviour { }
-
-    public class PointerEventData
-    {
-        public PointerEventData(EventSystem eventSystem) { }
-        public Vector2 position { get; set; }
-        public int pointerId { get; set; }
-    }
+    public class PointerEventData { }
 }
