@@ -87,10 +87,12 @@ namespace Tests
         }
 
         [Fact]
-        public void Failure_PoliceThenRebornWindow_ContinueWithRewardedAd()
+        public void Failure_CrashBringsPoliceThenRebornWindow_ContinueWithRewardedAd()
         {
-            var output = Run(Menu, "click ScreenMainMenu.OnButtonPlaySingleplayerGame", Fail, "screen",
+            // Pressed too late, the car drifts into the parked car past its bay.
+            var output = Run(Menu, "click ScreenMainMenu.OnButtonPlaySingleplayerGame", "wait 5.9\nhold 0.65\nwait 12", "screen",
                 "click WindowRebornLife.OnRebornLifePlayer", "wait 1", "screen");
+            Assert.Contains("Crash", output);
             Assert.Contains("Sound: police_siren", output);
             Assert.Contains("[WindowRebornLife]", After(output, "wait 12"));
             var continued = After(output, "wait 1");
