@@ -112,8 +112,8 @@ namespace Example
         static void PrintScreen()
         {
             var shown = Object.FindObjectsOfType<MonoBehaviour>()
-                .Where(c => c is ScreenBase || c is WindowBase)
-                .OrderBy(c => c is WindowBase);
+                .Where(c => c is WindowBase)
+                .OrderBy(c => !(c is ScreenBase));
             foreach (var ui in shown)
             {
                 Console.WriteLine("[" + ui.GetType().Name + "]");

@@ -67,20 +67,19 @@ namespace GameFramework.UI
 
         private void Collect()
         {
-            foreach (var screen in Object.FindObjectsOfType<ScreenBase>(true))
-                Register(screen, screen);
+            // Screens are windows too.
             foreach (var window in Object.FindObjectsOfType<WindowBase>(true))
-                Register(window, window);
+                Register(window);
         }
 
-        private void Register(MonoBehaviour behaviour, IGameUiComponent item)
+        private void Register(WindowBase window)
         {
-            if (_items.Contains(item))
+            if (_items.Contains(window))
                 return;
 
-            _items.Add(item);
-            behaviour.gameObject.SetActive(false);
-            GameServiceLocator<DataOptions>.Add(behaviour);
+            _items.Add(window);
+            window.gameObject.SetActive(false);
+            GameServiceLocator<DataOptions>.Add(window);
         }
     }
 }

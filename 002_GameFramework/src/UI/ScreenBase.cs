@@ -1,16 +1,16 @@
 using GameFramework.Modules;
-using UnityEngine;
 
 namespace GameFramework.UI
 {
     /// <summary>
-    /// A screen: showing one hides the active screen and takes its place as UI.ActiveScreen.
+    /// A window that takes the whole UI: showing one hides the active screen and takes its place
+    /// as UI.ActiveScreen.
     /// </summary>
-    public abstract class ScreenBase : MonoBehaviour, IScreen
+    public abstract class ScreenBase : WindowBase, IScreen
     {
         private ScreenBase _backScreen;
 
-        public void Show()
+        public override void Show()
         {
             var ui = GameServiceLocator<DataOptions>.UI;
             var active = ui.ActiveScreen;
@@ -22,22 +22,7 @@ namespace GameFramework.UI
             }
 
             ui.ActiveScreen = this;
-            gameObject.SetActive(true);
-            OnShow();
-        }
-
-        public void Hide()
-        {
-            gameObject.SetActive(false);
-            OnHide();
-        }
-
-        public virtual void OnShow()
-        {
-        }
-
-        public virtual void OnHide()
-        {
+            base.Show();
         }
 
         /// <summary>

@@ -8,7 +8,7 @@ namespace GameFramework.UI
     /// </summary>
     public abstract class WindowBase : MonoBehaviour, IWindow
     {
-        public void Show()
+        public virtual void Show()
         {
             gameObject.SetActive(true);
             OnShow();
