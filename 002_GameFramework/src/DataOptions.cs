@@ -16,6 +16,7 @@ namespace GameFramework
         [SerializeField] private bool musicMute;
         [SerializeField] private bool vibration = true;
         [SerializeField] private bool notifications = true;
+        [SerializeField] private string language;
 
         [NonSerialized] public bool IsDirty;
 
@@ -53,6 +54,12 @@ namespace GameFramework
         {
             get => notifications;
             set { notifications = value; IsDirty = true; }
+        }
+
+        public string Language
+        {
+            get => language;
+            set { language = value; IsDirty = true; }
         }
     }
 }

@@ -6,8 +6,8 @@ namespace GameFramework.Localization
 {
     /// <summary>
     /// Table from Resources/Localization: row 0 has "key" and one SystemLanguage name per column,
-    /// then the rows "iso" and "name", then one row per key. Starts in the system language when the
-    /// table has it, else in English.
+    /// then the rows "iso" and "name", then one row per key. Starts in the language stored in the
+    /// options, else in the system language when the table has it, else in English.
     /// </summary>
     public class GameModuleLocalization : ILocalization
     {
@@ -40,7 +40,9 @@ namespace GameFramework.Localization
                 };
             }
 
-            var start = Find(Application.systemLanguage.ToString());
+            var start = Find(GameServiceLocator<DataOptions>.Options.Language);
+            if (start < 0)
+                start = Find(Application.systemLanguage.ToString());
             if (start < 0)
                 start = Find(Fallback);
             Language = start < 0 ? new Language { key = Fallback, iso = "en", localizedName = Fallback } : Languages[start];
@@ -60,6 +62,7 @@ namespace GameFramework.Localization
             if (index >= 0)
             {
                 Language = Languages[index];
+                GameServiceLocator<DataOptions>.Options.Language = Language.key;
                 OnLocalize?.Invoke();
             }
             return Language;
