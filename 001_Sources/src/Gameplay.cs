@@ -51,8 +51,12 @@ namespace Sources
         {
             if (_dailyBonusController.NewDayCome())
             {
-                // Its OnHide leads on to the level-up screen or the main menu.
+                // Its OnHide leads on to the level-up screen or the main menu, as below.
                 Game.UI.Get<WindowDailyBonus>().Show();
+            }
+            else if (GetLastReceivedLevel() != GetPlayerLevel())
+            {
+                Game.UI.Show<ScreenLevelUp>();
             }
             else
             {
