@@ -13,7 +13,7 @@ namespace Example
 {
     /// <summary>
     /// The host: what the Unity player does. It builds the scene, runs the player loop and reads
-    /// typed commands: wait S, hold S, click Screen.Method [arg], screen, quit.
+    /// typed commands: wait S, hold S, click Screen.Method, screen, quit.
     /// </summary>
     public static class Program
     {
@@ -51,7 +51,7 @@ namespace Example
                         Host.Frame(FrameTime);
                         break;
                     case "click":
-                        Click(words[1], words.Length > 2 ? words[2] : null);
+                        Click(words[1]);
                         Host.Frame(FrameTime);
                         break;
                     case "screen":
@@ -61,7 +61,7 @@ namespace Example
                         Host.Quit();
                         return;
                     default:
-                        Console.WriteLine("Commands: wait S | hold S | click Screen.Method [arg] | screen | quit");
+                        Console.WriteLine("Commands: wait S | hold S | click Screen.Method | screen | quit");
                         break;
                 }
             }
@@ -70,10 +70,10 @@ namespace Example
 
         /// <summary>
         /// Taps a button by its path on the shown screen (Screen/child/button), or calls what a
-        /// button wired in the scene calls (Screen.Method [arg]). An exception is logged, as Unity
-        /// logs one from a button.
+        /// button wired in the scene calls (Screen.Method, without arguments: a button that passes
+        /// one is tapped by its path). An exception is logged, as Unity logs one from a button.
         /// </summary>
-        static void Click(string target, string arg)
+        static void Click(string target)
         {
             var parts = target.Split('/', 2);
             var type = parts.Length == 2 ? parts[0] : target.Split('.')[0];
@@ -89,16 +89,13 @@ namespace Example
                         button.onClick.Invoke();
                     return;
                 }
-                var method = component?.GetType().GetMethod(target.Split('.')[1], BindingFlags.Instance | BindingFlags.Public);
+                var method = component?.GetType().GetMethod(target.Split('.')[1], BindingFlags.Instance | BindingFlags.Public, Type.EmptyTypes);
                 if (method == null)
                 {
                     Console.WriteLine("No such button: " + target);
                     return;
                 }
-                var parameters = method.GetParameters();
-                var values = parameters.Length == 0 ? new object[0]
-                    : new[] {Convert.ChangeType(arg, parameters[0].ParameterType, CultureInfo.InvariantCulture)};
-                method.Invoke(component, values);
+                method.Invoke(component, null);
             }
             catch (TargetInvocationException e)
             {

@@ -180,7 +180,8 @@ namespace Example
 
         /// <summary>
         /// The buttons whose listeners the scene sets: garage slots pick, settings switches flip
-        /// after the screen has read them, daily claim buttons claim their day.
+        /// after the screen has read them, daily claim buttons claim their day, the shop's money
+        /// packs pass their prices.
         /// </summary>
         static void WireButtons()
         {
@@ -214,6 +215,11 @@ namespace Example
                     toggle.AnimateSwitch(true);
                 });
             }
+
+            var shop = Object.FindObjectsOfType<ScreenShop>(true)[0];
+            Find<Button>(shop, "buttonBuy_3").onClick.AddListener(() => shop.OnPayLittleSetCardForMoney(1250));
+            Find<Button>(shop, "buttonBuy_4").onClick.AddListener(() => shop.OnPayBigSetCardForMoney(2000));
+            Find<Button>(shop, "buttonBuy_5").onClick.AddListener(shop.OnGetFreeCard);
 
             var daily = Object.FindObjectsOfType<WindowDailyBonus>(true)[0];
             for (int i = 0; i < ListSizes["dailyBonusElementUIs"]; i++)
