@@ -395,6 +395,10 @@ namespace GameFramework.Ads
             // until it ends.
             yield return new WaitForSeconds(_data.InterstitialDelayBetweenShows);
 
+            // A purchase made during the delay keeps interstitials off.
+            if (_interstitail == AdState.Disable)
+                yield break;
+
             _interstitail = AdState.Ready;
             Debug.Log("#Ads: Interstitial process SUCCESS");
         }
