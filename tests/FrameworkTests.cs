@@ -181,15 +181,18 @@ namespace Tests
         }
 
         [Fact]
-        public void Ads_PurchaseTurnsOffBannersAndInterstitialsButNotRewarded()
+        public void Ads_PurchaseTurnsOffBannersAndInterstitialsButNotRewarded_AlsoDuringTheDelay()
         {
             var ads = StartAds(NewAds());
             var shown = new List<AdsBannerType>();
             ads.OnShow += shown.Add;
             int award = -1;
 
-            Options.Purchased = true;
-            Host.Frame();
+            ads.ShowInterstitial();
+            Host.Run(1); // shown and closed: the delay between shows runs
+            Billing.BillingService.PayNextPurchaseForTest();
+            GameServiceLocator.Store.Purchase("pack");
+            Host.Run(30); // past the delay
             var log = Logged(() =>
             {
                 ads.ShowBanner();
@@ -198,7 +201,8 @@ namespace Tests
                 Host.Run(0.5f);
             });
 
-            Assert.Equal(new[] {AdsBannerType.Rewarded}, shown);
+            Assert.True(Options.Purchased);
+            Assert.Equal(new[] {AdsBannerType.Interstitial, AdsBannerType.Rewarded}, shown);
             Assert.Equal(1, award);
             Assert.DoesNotContain("Dummy banner", log);
         }

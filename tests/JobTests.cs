@@ -51,19 +51,23 @@ namespace Tests
             "},\"NextConsecutiveDay\":{\"value\":" + nextDay.ToFileTime() + "},\"ConsecutiveDays\":" + days + "}";
 
         [Fact]
-        public void Start_FirstRunAsksConsentAndShowsDailyBonus_NextRunRestoresProgressToMenu()
+        public void Start_FirstRunAsksConsentAndShowsDailyBonus_NextRunShowsPendingLevelUpThenMenu()
         {
-            var first = Run(Menu, "click ScreenMainMenu.OnButtonPlaySingleplayerGame", FirstPark);
+            // Level 2 is reached in the run, which is quit before it ends.
+            var first = Run(Menu, "click ScreenMainMenu.OnButtonPlaySingleplayerGame", FirstPark, SecondPark);
             Assert.Contains("[WindowDailyBonus]", first);
             Assert.Contains("[WindowAdsConsent]", first);
 
-            var next = Run();
+            var next = Run("click ScreenLevelUp.OnClose", "screen");
             Assert.DoesNotContain("[WindowAdsConsent]", next);
-            Assert.Contains("[ScreenMainMenu]", next);
-            Assert.Contains("current_player_level_value: *Level 1*", next);
-            Assert.Contains("target_parked_cars_to_level_up_value: To level up: 2", next);
-            Assert.Contains("amount_parked_cars_value: Parked: 1", next);
-            Assert.Contains("gift_sprite: <gift_sprite>", next);
+            Assert.Contains("text_new_level_index: Level 2 reached!", next);
+            Assert.Contains("\"machinesInGame\":[{\"receivingLevel\":1,\"profit\":25,\"progressLevel\":0,\"upgradedByCards\":false},{\"receivingLevel\":2", Save("Session"));
+            var menu = After(next, "screen");
+            Assert.Contains("[ScreenMainMenu]", menu);
+            Assert.Contains("current_player_level_value: *Level 2*", menu);
+            Assert.Contains("target_parked_cars_to_level_up_value: To level up: 5", menu);
+            Assert.Contains("amount_parked_cars_value: Parked: 2", menu);
+            Assert.Contains("gift_sprite: <gift_sprite>", menu);
         }
 
         [Fact]
@@ -142,19 +146,23 @@ namespace Tests
         }
 
         [Fact]
-        public void Shop_TenCardsFor1250_StorePackUnpaid_FreeCardForAd()
+        public void Shop_TenCardsFor1250_RefusedWithoutMoney_StorePackUnpaid_FreeCardForAd()
         {
             var output = Run(Menu, "click ScreenMainMenu.OnAddMoney", "click ScreenMainMenu.OnAddMoney",
-                "click ScreenMainMenu.OnButtonShop", "click ScreenShop.OnPayLittleSetCardForMoney 1250", "screen",
-                "click ScreenApplyingCards.OnPickup", "wait 1", "click ScreenShop.OnPayLittleSetCard", "wait 0.1",
-                "screen", "click ScreenShop.OnGetFreeCard", "wait 1", "screen");
-            var cards = After(output, "click ScreenShop.OnPayLittleSetCardForMoney 1250");
-            Assert.Contains("text_level_machine_title: Level 3", cards.Substring(0, cards.IndexOf("> click ScreenApplyingCards")));
-            Assert.Contains("\"progressLevel\":13", Save("Session"));
+                "click ScreenMainMenu.OnButtonShop", "click ScreenShop/buttonBuy_3", "screen",
+                "click ScreenApplyingCards.OnPickup", "wait 1", "click ScreenShop/buttonBuy_3",
+                "click ScreenShop.OnPayLittleSetCard", "wait 0.1", "screen", "click ScreenShop/buttonBuy_5", "wait 1", "screen");
+            var cards = output.Substring(0, output.IndexOf("> click ScreenApplyingCards"));
+            Assert.Contains("text_level_machine_title: Level 3", After(cards, "click ScreenShop/buttonBuy_3"));
+            Assert.Contains("No button to tap: ScreenShop/buttonBuy_3", After(output, "click ScreenShop/buttonBuy_3"));
             var shop = After(output, "wait 0.1");
             Assert.Contains("money_amount: 750$", shop);
+            Assert.Contains("buttonBuy_3: (disabled)", shop);
             Assert.Contains("description_info_text: Purchase failed", shop);
-            Assert.Contains("text_level_up_value: +3", After(output, "wait 1"));
+            var free = After(output, "click ScreenShop/buttonBuy_5");
+            Assert.Contains("rewarded video admob-rewarded-id shown, rewarded, closed", free);
+            Assert.Contains("text_level_up_value: +3", free);
+            Assert.Contains("\"progressLevel\":13", Save("Session"));
         }
 
         [Fact]
@@ -184,6 +192,11 @@ namespace Tests
             Assert.Contains("\"soundMute\":true,\"musicMute\":true,\"vibration\":false,\"notifications\":true", Save("DataOptions"));
             Assert.Contains("settings_screen_title_text: НАСТРОЙКИ", After(output, "screen"));
             Assert.Contains("Application.OpenURL: https://example.com/privacy-policy", output);
+            Assert.Contains("\"language\":\"Russian\"", Save("DataOptions"));
+
+            var restarted = After(Run("click ScreenMainMenu.OnButtonSettings", "screen"), "screen");
+            Assert.Contains("settings_screen_title_text: НАСТРОЙКИ", restarted);
+            Assert.Contains("language_en_ru_toggle: off", restarted);
         }
 
         [Fact]
