@@ -88,7 +88,6 @@ namespace Example
             var main = scene.AddComponent<MainScene>();
             main.config = Resources.Load<GameConfig>("GameConfig");
             main.dataModules.Add(Resources.Load<ScriptableObject>("DataAds"));
-            main.dataModules.Add(Resources.Load<ScriptableObject>("DataService"));
             scene.SetActive(true);
         }
 

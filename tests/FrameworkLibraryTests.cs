@@ -129,7 +129,9 @@ namespace Tests
             Assert.Equal("Счёт 3, рекорд 7", localization.Get("score", 3, 7));
             Assert.True(localization.Exists("hello"));
             Assert.False(localization.Exists("missing"));
+            Assert.False(localization.Exists("iso")); // the iso and name rows are not keys
             Assert.Equal("hello", localization.FindKey("Привет"));
+            Assert.Null(localization.FindKey("English"));
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using GameFramework;
 using GameFramework.Common;
 using GameFramework.Core;
 using UnityEngine;
@@ -37,6 +38,7 @@ namespace Tests
             var go = new GameObject(typeof(T).Name);
             go.SetActive(false);
             var scene = go.AddComponent<T>();
+            scene.config = ScriptableObject.CreateInstance<AppConfig>(); // the scene's asset, as Unity's has
             configure?.Invoke(scene);
             go.SetActive(true);
             Host.Frame();

@@ -272,22 +272,14 @@ namespace Sources
             }
             int previousTarget = GetTargetParkedCars(level - 1);
             int target = GetTargetParkedCars(level);
-            if (target <= previousTarget)
-            {
-                return 1.0f;
-            }
             return Mathf.Clamp01((float) (GetGameAmountParkedCars() - previousTarget) / (target - previousTarget));
         }
 
         /// <summary>
-        /// Total of parked cars that reaches level + 1: 0 below level 1, the last task's past the end.
+        /// Total of parked cars that reaches level + 1: the last task's past the end.
         /// </summary>
         private int GetTargetParkedCars(int level)
         {
-            if (level < 1)
-            {
-                return 0;
-            }
             return Game.Config.LevelTask[Mathf.Min(level, Game.Config.LevelTask.Count - 1)].GetTargetParkedCars();
         }
 

@@ -18,24 +18,14 @@ namespace GameFramework
         }
 
         /// <summary>
-        /// A missing or unreadable save gives the type's defaults; an unreadable one is logged.
+        /// A missing save gives the type's defaults.
         /// </summary>
         internal static DataSession Load(Type type)
         {
             var data = (DataSession) Activator.CreateInstance(type);
             var path = FilePath(type);
-            if (!File.Exists(path))
-                return data;
-
-            try
-            {
+            if (File.Exists(path))
                 JsonUtility.FromJsonOverwrite(File.ReadAllText(path), data);
-            }
-            catch (Exception e)
-            {
-                Debug.LogException(e);
-                data = (DataSession) Activator.CreateInstance(type);
-            }
             return data;
         }
 

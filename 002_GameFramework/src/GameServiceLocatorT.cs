@@ -26,7 +26,6 @@ namespace GameFramework
 
         public static object Add(object obj) => Core.Add(obj);
         public static TItem Get<TItem>() => Core.Get<TItem>();
-        public static void Remove(object obj) => Core.Remove(obj);
 
         /// <summary>
         /// Starts a fresh core, ticks, application events and state for a new scene. Live

@@ -180,7 +180,6 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         public static float fixedTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
         private static float frameTime;
 
@@ -188,7 +187,7 @@ namespace UnityEngine
         {
             frameCount++;
             unscaledTime += dt;
-            frameDelta = dt * timeScale;
+            frameDelta = dt;
             frameTime += frameDelta;
         }
 
@@ -196,7 +195,6 @@ namespace UnityEngine
         {
             frameDelta = unscaledTime = fixedTime = frameTime = 0;
             fixedDeltaTime = 0.02f;
-            timeScale = 1f;
             frameCount = 0;
         }
     }
@@ -284,15 +282,6 @@ namespace UnityEngine
                 switch (CultureInfo.CurrentUICulture.TwoLetterISOLanguageName)
                 {
                     case "ru": return SystemLanguage.Russian;
-                    case "uk": return SystemLanguage.Ukrainian;
-                    case "de": return SystemLanguage.German;
-                    case "fr": return SystemLanguage.French;
-                    case "es": return SystemLanguage.Spanish;
-                    case "it": return SystemLanguage.Italian;
-                    case "pt": return SystemLanguage.Portuguese;
-                    case "ja": return SystemLanguage.Japanese;
-                    case "ko": return SystemLanguage.Korean;
-                    case "zh": return SystemLanguage.Chinese;
                     default: return SystemLanguage.English;
                 }
             }
@@ -316,7 +305,6 @@ namespace UnityEngine
     // Values as in Unity, so saved numbers keep their meaning.
     public enum SystemLanguage
     {
-        Chinese = 6, English = 10, French = 14, German = 15, Italian = 21, Japanese = 22, Korean = 23,
-        Portuguese = 28, Russian = 30, Spanish = 34, Ukrainian = 38
+        English = 10, Russian = 30
     }
 }

@@ -14,7 +14,6 @@ namespace UnityEngine
         private readonly int id = ++nextId;
 
         public virtual string name { get => objectName; set => objectName = value; }
-        public override string ToString() => $"{name} ({GetType().FullName})";
         public override bool Equals(object other) => ReferenceEquals(this, other) || (other == null && destroyed);
         public override int GetHashCode() => id;
 
@@ -27,8 +26,8 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, null);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent);
 
         /// <summary>Destroys the object at the end of the current frame (or after t seconds of game time).</summary>
         public static void Destroy(Object obj, float t = 0f)
@@ -56,7 +55,7 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        private static Object Clone(Object original, Transform parent, bool worldSpace, (Vector3 pos, Quaternion rot)? place)
+        private static Object Clone(Object original, Transform parent)
         {
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
             if (original is ScriptableObject so) return ScriptableObject.Copy(so);
@@ -70,13 +69,12 @@ namespace UnityEngine
             Func<Object, Object> remap = o => map.TryGetValue(o, out var m) ? m : o;
             foreach (var (src, dst) in pairs) Serializer.CopyFields(src, dst, remap);
 
-            // The clone starts where the original is in the world; without world space its values
-            // become local to the new parent.
+            // The clone starts where the original is in the world; under a parent its values
+            // become local to the parent.
             var t = root.transform;
             var src0 = srcRoot.transform;
             t.SetLocal(src0.position, src0.rotation, src0.lossyScale);
-            if (parent != null) t.Attach(parent, worldSpace);
-            if (place.HasValue) { t.position = place.Value.pos; t.rotation = place.Value.rot; }
+            if (parent != null) t.Attach(parent, false);
             if (root.activeInHierarchy) Host.Activate(root);
             return map[original];
         }
@@ -197,22 +195,8 @@ namespace UnityEngine
                     yield return g;
         }
 
-        /// <summary>Finds an active object by name, or by a path "a/b" from a root object.</summary>
-        public static GameObject Find(string name)
-        {
-            if (name.Contains('/'))
-            {
-                var parts = name.TrimStart('/').Split('/', 2);
-                foreach (var go in Host.objects)
-                    if (go.transform.parent == null && go.name == parts[0] && go.activeInHierarchy)
-                    {
-                        var t = go.transform.Find(parts[1]);
-                        if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                    }
-                return null;
-            }
-            return Host.objects.FirstOrDefault(go => go.name == name && go.activeInHierarchy);
-        }
+        /// <summary>Finds an active object by name.</summary>
+        public static GameObject Find(string name) => Host.objects.FirstOrDefault(go => go.name == name && go.activeInHierarchy);
     }
 
     public class Component : Object
@@ -221,7 +205,7 @@ namespace UnityEngine
 
         public GameObject gameObject => go;
         public Transform transform => go.transform;
-        public override string name { get => go.name; set => go.name = value; }
+        public override string name => go.name;
         public bool CompareTag(string tag) => go.CompareTag(tag);
 
         public T GetComponent<T>() => go.GetComponent<T>();

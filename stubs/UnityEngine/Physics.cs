@@ -7,14 +7,13 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+    public enum ForceMode { Force = 0, Impulse = 1 }
 
     [Flags]
     public enum RigidbodyConstraints
     {
         None = 0,
-        FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64
+        FreezeRotationY = 32, FreezeRotationZ = 64
     }
 
     /// <summary>
@@ -26,50 +25,38 @@ namespace UnityEngine
         [SerializeField] private float m_Mass = 1f;
         [SerializeField] private float m_Drag;
         [SerializeField] private float m_AngularDrag = 0.05f;
-        [SerializeField] private bool m_IsKinematic;
         [SerializeField] private RigidbodyConstraints m_Constraints;
-        private Vector3? inertia;
         internal Vector3 forcePerSecond, forceNow, torquePerSecond, torqueNow;
 
         public float mass { get => m_Mass; set => m_Mass = Math.Max(value, 1e-7f); }
         public float drag { get => m_Drag; set => m_Drag = Math.Max(value, 0); }
         public float angularDrag { get => m_AngularDrag; set => m_AngularDrag = Math.Max(value, 0); }
-        public bool isKinematic { get => m_IsKinematic; set => m_IsKinematic = value; }
         public RigidbodyConstraints constraints { get => m_Constraints; set => m_Constraints = value; }
         public bool detectCollisions { get; set; } = true;
-        public float maxAngularVelocity { get; set; } = 7f;
+        public float maxAngularVelocity { get; } = 7f;
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
 
-        /// <summary>Set explicitly, or from the bounding box (in this body's frame) of its box colliders: Iy = m(sx²+sz²)/12...</summary>
-        public Vector3 inertiaTensor
-        {
-            get => inertia ?? ComputeInertia();
-            set => inertia = value;
-        }
+        /// <summary>Set by the scene; one on each axis for a body it does not set.</summary>
+        public Vector3 inertiaTensor { get; set; } = Vector3.one;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             switch (mode)
             {
                 case ForceMode.Force: forcePerSecond += force / mass; break;
-                case ForceMode.Acceleration: forcePerSecond += force; break;
                 case ForceMode.Impulse: forceNow += force / mass; break;
-                case ForceMode.VelocityChange: forceNow += force; break;
             }
         }
 
-        /// <summary>Torque in world space; Force/Impulse are divided by the inertia tensor in this body's frame.</summary>
+        /// <summary>Torque in world space, divided by the inertia tensor in this body's frame.</summary>
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
         {
-            if (mode == ForceMode.Force || mode == ForceMode.Impulse)
-            {
-                var r = transform.rotation;
-                var local = Quaternion.Inverse(r) * torque;
-                var i = inertiaTensor;
-                torque = r * new Vector3(local.x / i.x, local.y / i.y, local.z / i.z);
-            }
-            if (mode == ForceMode.Force || mode == ForceMode.Acceleration) torquePerSecond += torque;
+            var r = transform.rotation;
+            var local = Quaternion.Inverse(r) * torque;
+            var i = inertiaTensor;
+            torque = r * new Vector3(local.x / i.x, local.y / i.y, local.z / i.z);
+            if (mode == ForceMode.Force) torquePerSecond += torque;
             else torqueNow += torque;
         }
 
@@ -78,14 +65,9 @@ namespace UnityEngine
             var v = velocity + forcePerSecond * dt + forceNow;
             var w = angularVelocity + torquePerSecond * dt + torqueNow;
             forcePerSecond = forceNow = torquePerSecond = torqueNow = Vector3.zero;
-            if (isKinematic) return;
             v *= 1f / (1f + drag * dt);
             w *= 1f / (1f + angularDrag * dt);
             var c = constraints;
-            if ((c & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
-            if ((c & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
-            if ((c & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0;
-            if ((c & RigidbodyConstraints.FreezeRotationX) != 0) w.x = 0;
             if ((c & RigidbodyConstraints.FreezeRotationY) != 0) w.y = 0;
             if ((c & RigidbodyConstraints.FreezeRotationZ) != 0) w.z = 0;
             if (w.magnitude > maxAngularVelocity) w = w.normalized * maxAngularVelocity;
@@ -94,33 +76,6 @@ namespace UnityEngine
             transform.position += v * dt;
             float speed = w.magnitude;
             if (speed > 0) transform.rotation = Quaternion.AngleAxis(speed * dt * Mathf.Rad2Deg, w / speed) * transform.rotation;
-        }
-
-        private Vector3 ComputeInertia()
-        {
-            var inv = Quaternion.Inverse(transform.rotation);
-            Vector3 min = Vector3.one * float.MaxValue, max = -min;
-            bool any = false;
-            foreach (var box in GetComponentsInChildren<BoxCollider>(true))
-            {
-                if (box.attachedRigidbody != this) continue;
-                box.GetWorldBox(out var center, out var rot, out var half);
-                var c = inv * (center - transform.position);
-                var r = inv * rot;
-                Vector3 ax = r * Vector3.right * half.x, ay = r * Vector3.up * half.y, az = r * Vector3.forward * half.z;
-                for (int k = 0; k < 3; k++)
-                {
-                    float e = Math.Abs(ax[k]) + Math.Abs(ay[k]) + Math.Abs(az[k]);
-                    min[k] = Math.Min(min[k], c[k] - e);
-                    max[k] = Math.Max(max[k], c[k] + e);
-                }
-                any = true;
-            }
-            if (!any) return Vector3.one;
-            var s = max - min;
-            float m = mass / 12f;
-            return new Vector3(Math.Max(m * (s.y * s.y + s.z * s.z), 1e-4f), Math.Max(m * (s.x * s.x + s.z * s.z), 1e-4f),
-                Math.Max(m * (s.x * s.x + s.y * s.y), 1e-4f));
         }
     }
 
@@ -194,7 +149,6 @@ namespace UnityEngine
                     if (ra == null && rb == null || ra == rb) continue;
                     if (ra != null && !ra.detectCollisions || rb != null && !rb.detectCollisions) continue;
                     bool trigger = boxes[i].isTrigger || boxes[j].isTrigger;
-                    if (!trigger && (ra == null || ra.isKinematic) && (rb == null || rb.isKinematic)) continue;
                     if (!BoxesOverlap(worlds[i], worlds[j])) continue;
                     var key = (boxes[i], boxes[j]);
                     now.Add(key);
@@ -351,10 +305,10 @@ namespace UnityEngine
         [SerializeField] private float m_OrthographicSize = 5f;
         [SerializeField] private float m_NearClipPlane = 0.3f;
 
-        public float fieldOfView { get => m_FieldOfView; set => m_FieldOfView = value; }
+        public float fieldOfView => m_FieldOfView;
         public bool orthographic { get => m_Orthographic; set => m_Orthographic = value; }
         public float orthographicSize { get => m_OrthographicSize; set => m_OrthographicSize = value; }
-        public float nearClipPlane { get => m_NearClipPlane; set => m_NearClipPlane = value; }
+        public float nearClipPlane => m_NearClipPlane;
         public float aspect => (float)Screen.width / Screen.height;
 
         /// <summary>The first enabled camera on an active object tagged "MainCamera".</summary>

@@ -18,7 +18,6 @@ namespace UnityEngine
     {
         public TextAsset(string text) { this.text = text; }
         public string text { get; }
-        public override string ToString() => text;
     }
 
     /// <summary>Blank placeholder: nothing is drawn.</summary>
@@ -37,11 +36,7 @@ namespace UnityEngine
         private static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 
         /// <summary>Folder of the data assets: env UNITY_RESOURCES_PATH, else the first 001_Sources/Resources going up.</summary>
-        public static string Root
-        {
-            get => root ??= FindRoot();
-            set => root = value;
-        }
+        public static string Root => root ??= FindRoot();
 
         /// <summary>Host: makes obj (e.g. a prefab built by the example) loadable under path.</summary>
         public static void Register(string path, Object obj) => registered[path] = obj;
@@ -64,7 +59,6 @@ namespace UnityEngine
             Object loaded = null;
             if (File.Exists(file + ".json")) loaded = LoadAsset(path, file + ".json");
             else if (File.Exists(file + ".csv")) loaded = new TextAsset(File.ReadAllText(file + ".csv"));
-            else if (File.Exists(file + ".txt")) loaded = new TextAsset(File.ReadAllText(file + ".txt"));
             else
             {
                 string key = type.Name + ":" + path;
@@ -100,25 +94,10 @@ namespace UnityEngine
             return asset;
         }
 
+        // Searched in the assemblies already loaded; the game's are by the time it loads its assets.
         private static Type FindType(string name)
         {
             if (string.IsNullOrEmpty(name)) return null;
-            var found = SearchLoaded(name);
-            if (found != null) return found;
-            // The class may sit in an assembly that is not loaded yet: load those next to the program.
-            foreach (var dll in Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
-                try { AssemblyLoadContextLoad(dll); } catch (Exception) { }
-            return SearchLoaded(name);
-        }
-
-        private static void AssemblyLoadContextLoad(string dll)
-        {
-            var an = AssemblyName.GetAssemblyName(dll);
-            if (!AppDomain.CurrentDomain.GetAssemblies().Any(a => AssemblyName.ReferenceMatchesDefinition(a.GetName(), an))) Assembly.Load(an);
-        }
-
-        private static Type SearchLoaded(string name)
-        {
             var types = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a =>
             {
                 try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); }

@@ -26,16 +26,13 @@ namespace UnityEngine.Events
 
 namespace UnityEngine
 {
-    /// <summary>Play records and logs the clip name; nothing moves.</summary>
+    /// <summary>Play logs the clip name; nothing moves.</summary>
     public class Animation : Behaviour
     {
-        public string lastPlayed { get; private set; }
-
         public bool Play() => Play("default");
 
         public bool Play(string animation)
         {
-            lastPlayed = animation;
             Debug.Log("Animation: " + name + " plays " + animation);
             return true;
         }

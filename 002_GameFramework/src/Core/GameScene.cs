@@ -32,8 +32,7 @@ namespace GameFramework.Core
         {
             GameServiceLocator<DataOptions>.Reset();
 
-            if (config != null)
-                Core.Add(config);
+            Core.Add(config);
 
             foreach (var module in dataModules)
             {

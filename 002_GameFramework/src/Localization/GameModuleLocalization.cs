@@ -6,12 +6,13 @@ namespace GameFramework.Localization
 {
     /// <summary>
     /// Table from Resources/Localization: row 0 has "key" and one SystemLanguage name per column,
-    /// then the rows "iso" and "name", then one row per key. Starts in the language stored in the
+    /// then the rows "iso" and "name", then one row per key from FirstKeyRow on. Starts in the language stored in the
     /// options, else in the system language when the table has it, else in English.
     /// </summary>
     public class GameModuleLocalization : ILocalization
     {
         private const string Fallback = "English";
+        private const int FirstKeyRow = 3;
 
         private readonly Spreadsheet _table;
 
@@ -24,11 +25,7 @@ namespace GameFramework.Localization
 
         public GameModuleLocalization()
         {
-            var asset = Resources.Load<TextAsset>("Localization");
-            if (asset == null)
-                Debug.LogError("Localization table not found");
-
-            _table = new Spreadsheet(new CsvReader(asset != null ? asset.text : "key"));
+            _table = new Spreadsheet(new CsvReader(Resources.Load<TextAsset>("Localization").text));
             Languages = new Language[_table.columns.Length - 1];
             for (var i = 0; i < Languages.Length; i++)
             {
@@ -45,7 +42,7 @@ namespace GameFramework.Localization
                 start = Find(Application.systemLanguage.ToString());
             if (start < 0)
                 start = Find(Fallback);
-            Language = start < 0 ? new Language { key = Fallback, iso = "en", localizedName = Fallback } : Languages[start];
+            Language = Languages[start];
         }
 
         public Language Set(SystemLanguage key)
@@ -63,7 +60,7 @@ namespace GameFramework.Localization
             {
                 Language = Languages[index];
                 GameServiceLocator<DataOptions>.Options.Language = Language.key;
-                OnLocalize?.Invoke();
+                GameServiceLocator<DataOptions>.Events.Send(OnLocalize);
             }
             return Language;
         }
@@ -97,7 +94,7 @@ namespace GameFramework.Localization
 
         public bool Exists(string key)
         {
-            return _table.GetRowIndex(key) > 0;
+            return _table.GetRowIndex(key) >= FirstKeyRow;
         }
 
         /// <summary>
@@ -105,7 +102,7 @@ namespace GameFramework.Localization
         /// </summary>
         public string FindKey(string translation)
         {
-            for (var r = 1; r < _table.rows.Length; r++)
+            for (var r = FirstKeyRow; r < _table.rows.Length; r++)
             {
                 for (var c = 1; c < _table.columns.Length; c++)
                 {

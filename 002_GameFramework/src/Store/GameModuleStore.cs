@@ -29,31 +29,31 @@ namespace GameFramework.Store
         public GameModuleStore()
         {
             var config = GameServiceLocator<DataOptions>.Get<AppConfig>();
-            _products = config != null && config.Products != null ? config.Products : new List<StoreProduct>();
+            _products = config.Products;
             Initialized = true;
         }
 
         public void OnAwake()
         {
-            OnInitializationComplete?.Invoke();
+            GameServiceLocator<DataOptions>.Events.Send(OnInitializationComplete);
         }
 
         public void Purchase(string itemName)
         {
             var product = GetProduct(itemName) ?? new StoreProduct { name = itemName };
-            OnPurchaseBegin?.Invoke(product);
+            GameServiceLocator<DataOptions>.Events.Send(OnPurchaseBegin, product);
 
             BillingService.Purchase(itemName, paid =>
             {
                 if (paid)
                 {
                     GameServiceLocator<DataOptions>.Options.Purchased = true;
-                    OnPurchaseComplete?.Invoke(product);
+                    GameServiceLocator<DataOptions>.Events.Send(OnPurchaseComplete, product);
                 }
                 else
                 {
                     LastError = new StoreFailuerReason { canceled = false };
-                    OnPurchaseFailed?.Invoke(product, LastError);
+                    GameServiceLocator<DataOptions>.Events.Send(OnPurchaseFailed, product, LastError);
                 }
             });
         }
@@ -63,13 +63,13 @@ namespace GameFramework.Store
         /// </summary>
         public void RestorePurchases()
         {
-            OnRestoreBegin?.Invoke();
+            GameServiceLocator<DataOptions>.Events.Send(OnRestoreBegin);
 
             BillingService.Restore(ids =>
             {
                 foreach (var id in ids)
-                    OnPurchaseComplete?.Invoke(GetProduct(id) ?? new StoreProduct { name = id });
-                OnRestoreComplete?.Invoke();
+                    GameServiceLocator<DataOptions>.Events.Send(OnPurchaseComplete, GetProduct(id) ?? new StoreProduct { name = id });
+                GameServiceLocator<DataOptions>.Events.Send(OnRestoreComplete);
             });
         }
 

@@ -14,7 +14,6 @@ namespace GameFramework.Common.Google {
             var row = new List<string>();
             var cell = new StringBuilder();
             var quoted = false;
-            text = (text ?? "").TrimStart('\uFEFF');
 
             for (var i = 0; i < text.Length; i++) {
                 var c = text[i];
