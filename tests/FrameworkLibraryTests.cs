@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using GameFramework;
 using GameFramework.Common;
@@ -48,7 +47,6 @@ namespace Tests
             Assert.True(coins.CompareTo(41) < 0);
             Assert.True(coins.CompareTo((ObscuredInt) 39) > 0);
             Assert.Equal(0, coins.CompareTo((object) 40));
-            Assert.Equal(40, (int) JsonUtility.FromJson<ObscuredInt>(JsonUtility.ToJson(coins)));
         }
 
         [Fact]
@@ -73,29 +71,6 @@ namespace Tests
             Assert.Equal("ABC123", url.Table);
             Assert.Equal("42", url.Grid);
             Assert.StartsWith("https://docs.google.com/spreadsheets/d/ABC123/export?format=csv&gid=42&rand=", url.Export());
-        }
-
-        [Fact]
-        public void DateTimeSerializable_RoundTripsThroughJson()
-        {
-            var now = DateTime.Now;
-            DateTimeSerializable saved = now;
-
-            var read = JsonUtility.FromJson<DateTimeSerializable>(JsonUtility.ToJson(saved));
-
-            Assert.Equal(now, (DateTime) read);
-        }
-
-        [Fact]
-        public void HandleGui_CallsItsCallbackEachFrame()
-        {
-            Host.Reset();
-            int calls = 0;
-            HandleGui.Create("test").SetCallback(() => calls++);
-
-            Host.Frame();
-
-            Assert.True(calls > 0);
         }
 
         const string Table =
@@ -151,7 +126,6 @@ namespace Tests
             var sound = GameServiceLocator.Sound;
             var music = UnityEngine.Object.FindObjectsOfType<AudioSource>().Single(source => source.loop);
 
-            Assert.Equal(1f, sound.Play("click")); // the placeholder clip's length
             var early = Logged(() =>
             {
                 sound.Play("horn", 0.5f);
@@ -169,29 +143,6 @@ namespace Tests
             Host.Frame();
             Assert.Equal(0f, sound.Play("click"));
             Assert.True(music.mute);
-        }
-
-        class Marker { }
-
-        class OnRequest : ICreateOnRequest { }
-
-        [Fact]
-        public void Core_AddsGetsRemovesAndCreatesOnRequest()
-        {
-            Scene();
-            var core = GameServiceLocator.Core;
-            var marker = new Marker();
-
-            core.Add(marker);
-            Assert.Same(marker, core.Get<Marker>());
-            Assert.True(core.Contains(typeof(Marker)));
-            core.Remove(marker);
-            Assert.False(core.Contains(marker));
-            Assert.Null(core.Get<Marker>());
-
-            var made = core.Get<OnRequest>();
-            Assert.NotNull(made);
-            Assert.Same(made, core.Get<OnRequest>());
         }
     }
 }

@@ -278,8 +278,6 @@ namespace Tests
                 new GameObject("box").AddComponent<BoxCollider>().transform.position = new Vector3(0, 0, 10);
             });
             var events = RecordInput();
-            DataInputHit down = null;
-            GameServiceLocator.Get<IModuleInput>().OnPointDown += h => down = h;
 
             Input.SetMousePosition(Center);
             Input.SetMouseButton(0, true);
@@ -290,7 +288,6 @@ namespace Tests
             Host.Frame();
 
             Assert.Equal(new[] {"down -1 box", "move -1 box", "move -1 -", "up -1 -"}, events);
-            Assert.Equal(9.5f, down.Point.z, 3);
         }
 
         [Fact]

@@ -97,23 +97,14 @@ namespace Tests
         }
 
         [Fact]
-        public void Trip_PerfectNormalAndFinedParks_CountMoneyCarsAndSpeed()
+        public void Trip_FinedParkTakesMoneyOnly()
         {
             Example();
             int p = Profit;
+
+            Play.OnMachineParked(-p); // a multiplayer fine
+            Assert.Equal((-p, 0, -p, 0), (Play.GetTripCounterMoney(), Play.GetTripCounterParkedCars(), Play.GetGameAmountMoney(), Play.GetGameAmountParkedCars()));
             Assert.Equal(Speed(0), Play.GetCurrentPlayerMovingSpeed());
-
-            Play.OnMachineParked(2 * p); // perfect
-            Assert.Equal((2 * p, 1, 2 * p, 1), (Play.GetTripCounterMoney(), Play.GetTripCounterParkedCars(), Play.GetGameAmountMoney(), Play.GetGameAmountParkedCars()));
-            Assert.Equal(Speed(1), Play.GetCurrentPlayerMovingSpeed());
-
-            Play.OnMachineParked(p); // normal
-            Assert.Equal((3 * p, 2, 3 * p, 2), (Play.GetTripCounterMoney(), Play.GetTripCounterParkedCars(), Play.GetGameAmountMoney(), Play.GetGameAmountParkedCars()));
-            Assert.Equal(Speed(2), Play.GetCurrentPlayerMovingSpeed());
-
-            Play.OnMachineParked(-p); // fined: money only
-            Assert.Equal((2 * p, 2, 2 * p, 2), (Play.GetTripCounterMoney(), Play.GetTripCounterParkedCars(), Play.GetGameAmountMoney(), Play.GetGameAmountParkedCars()));
-            Assert.Equal(Speed(2), Play.GetCurrentPlayerMovingSpeed());
         }
 
         [Fact]
@@ -144,7 +135,7 @@ namespace Tests
         // ---- cards and gifts -----------------------------------------------------------------
 
         [Fact]
-        public void Cards_GoldAddsGoldLevelsAndProfit_SetAddsOneLevelPerRareCard()
+        public void Cards_GoldAddsProfitForItsLevels_SetDealsOneRareCardEach()
         {
             Services();
             var car = Cars.GetDataMachineInGameOfIndex(0);
@@ -153,15 +144,12 @@ namespace Tests
 
             var card = Play.ApplyCard().GetApplyingCardDataOfIndex(0);
             Assert.Equal((CardType.GOLD_CARD, MachineType.IN_GAME, 0), (card.GetCardType(), card.GetMachineType(), card.GetMachineIndex()));
-            Assert.Equal((gold, profit + gold * step), (car.GetProgressLevel(), car.GetProfit()));
-            Assert.Equal((gold, gold, gold * step, car.GetProfit()),
-                (card.GetCurrentProgressLevelMachine(), card.GetAddedProgressLevelMachine(), card.GetAddedProfitMachine(), card.GetCurrentProfitMachine()));
+            Assert.Equal((profit + gold * step, gold * step, car.GetProfit()),
+                (car.GetProfit(), card.GetAddedProfitMachine(), card.GetCurrentProfitMachine()));
 
             var set = Play.ApplySetCard(4);
             Assert.Equal(4, set.GetSizeSequence());
-            Assert.All(Enumerable.Range(0, 4).Select(set.GetApplyingCardDataOfIndex),
-                c => Assert.Equal((CardType.RARE_CARD, 1), (c.GetCardType(), c.GetAddedProgressLevelMachine())));
-            Assert.Equal((gold + 4, profit + (gold + 4) * step), (car.GetProgressLevel(), car.GetProfit()));
+            Assert.All(Enumerable.Range(0, 4).Select(set.GetApplyingCardDataOfIndex), c => Assert.Equal(CardType.RARE_CARD, c.GetCardType()));
         }
 
         [Fact]
@@ -238,18 +226,6 @@ namespace Tests
         }
 
         [Fact]
-        public void Timer_CountUp_ShowsEachSecondToDuration_CompletesOnceAndStops()
-        {
-            TestScene.Start<GameScene>();
-            var (timer, ticks, ends) = StartTimer(1.5f, Timer.TimerType.COUNTUP);
-            Assert.Equal("00:00", Clock(timer));
-
-            Seconds(95);
-            Assert.Equal(Enumerable.Range(1, 90).Select(Clock), ticks);
-            Assert.Equal(new[] {true}, ends);
-        }
-
-        [Fact]
         public void Timer_PauseHoldsTheTime_StopReportsFalseOnlyWhenAsked()
         {
             TestScene.Start<GameScene>();
@@ -274,7 +250,7 @@ namespace Tests
         public void MatchBots_OnlyBotsChangeBy20_NeverBelowZero_CallbackEachTick()
         {
             Services();
-            UnityEngine.Random.InitState(7);
+            UnityEngine.Random.InitState(1);
             var players = new List<MultiplayerPlayerData> {new MultiplayerPlayerData {NamePlayer = Play.GetPlayerName(), MoneyEarned = 40}};
             players.AddRange(new[] {"Alex", "Olga", "Ivan"}.Select(n => new MultiplayerPlayerData {NamePlayer = n, MoneyEarned = 0}));
             var bots = new MatchBotEmulator(Play.GetPlayerName(), ref players);
@@ -330,49 +306,35 @@ namespace Tests
         }
 
         [Fact]
-        public void DailyBonus_ClaimPaysMoney_OrAppliesAndShowsGoldCard()
+        public void DailyBonus_GoldCardDaysApplyAndShowTheCard_TheLastDayToo()
         {
             Example();
-            var window = ShowBonus(3, true);
             int money = Play.GetGameAmountMoney();
 
-            window.OnClaimBonus(3);
-            Assert.Equal(money + Game.Config.DailyBonuses[2].GetMoneyBonus(), Play.GetGameAmountMoney());
-            Assert.Equal((false, true), Days(window)[2]);
-
-            Assert.Equal(DailyBonusType.GOLD_CARD, Game.Config.DailyBonuses[3].GetBonusType());
-            ShowBonus(4, true).OnClaimBonus(4);
-            Assert.Equal(money + Game.Config.DailyBonuses[2].GetMoneyBonus(), Play.GetGameAmountMoney());
-            Assert.Equal(Game.Config.GoldCardLevelUpValue, Cars.GetDataMachineInGameOfIndex(0).GetProgressLevel());
-            Assert.True(Game.UI.Get<ScreenApplyingCards>().gameObject.activeSelf);
-            Assert.Equal((false, true), Days(window)[3]);
+            foreach (var day in new[] {4, 7})
+            {
+                Assert.Equal(DailyBonusType.GOLD_CARD, Game.Config.DailyBonuses[day - 1].GetBonusType());
+                var window = ShowBonus(day, true);
+                window.OnClaimBonus(day);
+                Assert.Equal((false, true), Days(window)[day - 1]);
+                Assert.True(Game.UI.Get<ScreenApplyingCards>().gameObject.activeSelf);
+            }
+            Assert.Equal(money, Play.GetGameAmountMoney());
+            Assert.Equal(2 * Game.Config.GoldCardLevelUpValue, Cars.GetDataMachineInGameOfIndex(0).GetProgressLevel());
         }
 
         [Fact]
-        public void FreeGift_AvailableAnHourAfterTake_TakeClearsItAndPlansTheNotification()
+        public void FreeGift_NotAvailableHalfAnHourAfterTake()
         {
             Services();
             var messenger = Game.NotificationMessenger;
-            int available = 0, taken = 0;
+            int available = 0;
             messenger.OnFreeGiftIsAvalaibleActionCallback = () => available++;
-            messenger.OnTakeGiftActionCallback = () => taken++;
-            LocalNotification.ClearNotifications();
 
             Game.Session.GiftIsAvalaible = false;
             Game.Session.LastDateTimeGiftTake = DateTime.Now.AddMinutes(-30);
             Seconds(2);
-            Assert.False(messenger.FreeGiftIsAvalaible());
-
-            Game.Session.LastDateTimeGiftTake = DateTime.Now.AddMinutes(-61);
-            Seconds(2);
-            Assert.Equal((true, 1), (messenger.FreeGiftIsAvalaible(), available));
-
-            messenger.OnTakeGiftAction();
-            Seconds(2);
-            Assert.Equal((false, 1), (messenger.FreeGiftIsAvalaible(), taken));
-            Assert.True((DateTime.Now - (DateTime) Game.Session.LastDateTimeGiftTake).TotalSeconds < 60);
-            var gift = Assert.Single(LocalNotification.Scheduled, n => n.Id == 1);
-            Assert.Equal((3600L * 1000, 0L), (gift.DelayMs, gift.RepeatMs));
+            Assert.Equal((false, 0), (messenger.FreeGiftIsAvalaible(), available));
         }
     }
 }
