@@ -16,6 +16,8 @@ namespace Tests
         const string FirstPark = "wait 5.633\nhold 0.65\nwait 2";
         const string SecondPark = "wait 3.633\nhold 0.65\nwait 2";
         const string Fail = "wait 3\nhold 0.65\nwait 12";
+        // Pressed too late, the car drifts into the parked car past its bay.
+        const string Crash = "wait 5.9\nhold 0.65\nwait 12";
         const string Menu = "click WindowDailyBonus.Hide\nclick WindowAdsConsent/AcceptButton";
 
         readonly string _saves = Path.Combine(Path.GetTempPath(), "parking-jobs", Guid.NewGuid().ToString("N"));
@@ -80,28 +82,33 @@ namespace Tests
         }
 
         [Fact]
-        public void SinglePlayer_PerfectParkPaysTwiceTheProfit()
+        public void SinglePlayer_PerfectParkPaysTwiceTheProfit_NormalParkOnce()
         {
-            var output = Run(Menu, "click ScreenMainMenu.OnButtonPlaySingleplayerGame", FirstPark, "screen");
+            var output = Run(Menu, "click ScreenMainMenu.OnButtonPlaySingleplayerGame", FirstPark, "wait 3.633\nhold 0.58\nwait 2", "screen");
             Assert.Contains("Parking Successful: Perfecto quality", output);
+            Assert.Contains("Parking Successful: Normal quality", output);
             var hud = After(output, "screen");
-            Assert.Contains("CounterMachinesInTrip: 1", hud);
-            Assert.Contains("CounterMoney: $ 50", hud);
-            Assert.Contains("\"GameAmountParkedCars\":1,\"GameAmountMoney\":50", Save("Session"));
+            Assert.Contains("CounterMachinesInTrip: 2", hud);
+            Assert.Contains("CounterMoney: $ 75", hud);
+            Assert.Contains("\"GameAmountParkedCars\":2,\"GameAmountMoney\":75", Save("Session"));
         }
 
         [Fact]
-        public void Failure_CrashBringsPoliceThenRebornWindow_ContinueWithRewardedAd()
+        public void Failure_CrashBringsPoliceThenRebornWindow_ContinueWithRewardedAd_RestartFromZero()
         {
-            // Pressed too late, the car drifts into the parked car past its bay.
-            var output = Run(Menu, "click ScreenMainMenu.OnButtonPlaySingleplayerGame", "wait 5.9\nhold 0.65\nwait 12", "screen",
-                "click WindowRebornLife.OnRebornLifePlayer", "wait 1", "screen");
+            // Continued, the car backs up before the bay it missed and parks there.
+            var output = Run(Menu, "click ScreenMainMenu.OnButtonPlaySingleplayerGame", Crash, "screen",
+                "click WindowRebornLife.OnRebornLifePlayer", "wait 4.4\nhold 0.65\nwait 2", "screen",
+                Fail, "click WindowRebornLife.OnRestart", "screen");
             Assert.Contains("Crash", output);
             Assert.Contains("Sound: police_siren", output);
-            Assert.Contains("[WindowRebornLife]", After(output, "wait 12"));
-            var continued = After(output, "wait 1");
-            Assert.Contains("[ScreenGame]", continued);
+            Assert.Contains("[WindowRebornLife]", output);
+            var continued = After(output, "click WindowRebornLife.OnRebornLifePlayer");
+            Assert.Contains("CounterMachinesInTrip: 1", continued);
             Assert.DoesNotContain("[WindowRebornLife]", continued);
+            var restarted = After(output, "click WindowRebornLife.OnRestart");
+            Assert.Contains("CounterMachinesInTrip: 0", restarted);
+            Assert.Contains("CounterMoney: $ 0", restarted);
         }
 
         [Fact]
@@ -118,7 +125,12 @@ namespace Tests
         [Fact]
         public void LevelUp_GiftGoesToGarageWhenLineupIsFull_RatingFromLevelThree()
         {
-            Run(Menu);
+            var first = After(Run(Menu, "click ScreenMainMenu.OnButtonPlaySingleplayerGame", FirstPark, SecondPark, Fail,
+                "click WindowRebornLife.OnClose", "click ScreenGameOver.OnClose", "screen"), "screen");
+            Assert.Contains("text_new_level_index: Level 2 reached!", first);
+            Assert.Contains("text_machine_name: Sedan", first);
+            Assert.DoesNotContain("[WindowGameRated]", first);
+            Assert.Contains("\"machinesInGame\":[{\"receivingLevel\":1,\"profit\":25,\"progressLevel\":0,\"upgradedByCards\":false},{\"receivingLevel\":2", Save("Session"));
             var car = "{\"receivingLevel\":1,\"profit\":25,\"progressLevel\":0,\"upgradedByCards\":false}";
             WriteSave("Session", "{\"CurrentPlayerLevel\":2,\"LastReceivedLevel\":2,\"GameAmountParkedCars\":4," +
                 "\"garage\":{\"machinesInGame\":[" + string.Join(",", Enumerable.Repeat(car, 4)) + "],\"machinesInGarage\":[]}}");
@@ -173,7 +185,9 @@ namespace Tests
                 "click ScreenMainMenu.OnButtonSettings", "click ScreenSettings/notifications_toggle");
             Assert.Contains("[LocalNotification] schedule 1 in 3600000 ms", output);
             Assert.Contains("[LocalNotification] schedule 2 in 86400000 ms, every 86400000 ms", output);
-            Assert.DoesNotContain("gift_sprite", After(output, "screen"));
+            var menu = After(output, "screen");
+            Assert.Contains("[ScreenMainMenu]", menu);
+            Assert.DoesNotContain("gift_sprite", menu);
             Assert.Contains("[LocalNotification] clear all", output);
 
             var session = Save("Session");
@@ -194,9 +208,12 @@ namespace Tests
             Assert.Contains("Application.OpenURL: https://example.com/privacy-policy", output);
             Assert.Contains("\"language\":\"Russian\"", Save("DataOptions"));
 
-            var restarted = After(Run("click ScreenMainMenu.OnButtonSettings", "screen"), "screen");
+            var restarted = After(Run("click ScreenMainMenu.OnButtonSettings", "screen", "click ScreenSettings.OnClose",
+                "click ScreenMainMenu.OnButtonPlaySingleplayerGame", Crash), "screen");
             Assert.Contains("settings_screen_title_text: НАСТРОЙКИ", restarted);
             Assert.Contains("language_en_ru_toggle: off", restarted);
+            Assert.Contains("Crash", restarted);
+            Assert.DoesNotContain("Handheld.Vibrate", restarted);
         }
 
         [Fact]
