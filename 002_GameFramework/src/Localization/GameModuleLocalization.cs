@@ -6,8 +6,9 @@ namespace GameFramework.Localization
 {
     /// <summary>
     /// Table from Resources/Localization: row 0 has "key" and one SystemLanguage name per column,
-    /// then the rows "iso" and "name", then one row per key from FirstKeyRow on. Starts in the language stored in the
-    /// options, else in the system language when the table has it, else in English.
+    /// then the rows "iso" and "name", then one row per key from FirstKeyRow on. Starts in the
+    /// language stored in the options, else in the system language when the table has it, else in
+    /// English.
     /// </summary>
     public class GameModuleLocalization : ILocalization
     {
