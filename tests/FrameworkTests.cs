@@ -64,11 +64,12 @@ namespace Tests
             return GameServiceLocator.Ads;
         }
 
-        /// <summary>A network that never closes on its own, whose interstitial the test makes ready.</summary>
+        /// <summary>A network whose interstitial and banner the test makes ready.</summary>
         class LateNetwork : AdsNetworkDummy
         {
             public bool Ready;
             public override bool IsReadyInterstitial => Ready;
+            public override bool IsReadyBanner => Ready;
         }
 
         // ---- 14. Ads module ------------------------------------------------------------------
@@ -178,6 +179,28 @@ namespace Tests
             ads.ShowInterstitial();
             Host.Run(1);
             Assert.Equal(2, shown.Count);
+        }
+
+        [Fact]
+        public void Ads_BannerHiddenWhileWaitingForANetwork_IsNotShownWhenOneGetsReady()
+        {
+            var network = ScriptableObject.CreateInstance<LateNetwork>();
+            var data = NewAds();
+            data.Networks.Add(network);
+            data.ShowBannerOnStart = false;
+            var ads = StartAds(data);
+
+            var log = Logged(() =>
+            {
+                ads.ShowBanner();
+                Host.Run(1);
+                ads.HideBanner();
+                network.Ready = true;
+                Host.Run(1);
+            });
+
+            Assert.Contains("Banner process ADS NOT AVAILABLE", log);
+            Assert.DoesNotContain("Dummy banner", log);
         }
 
         [Fact]

@@ -213,16 +213,21 @@ namespace Tests
         }
 
         [Fact]
-        public void Timer_CountDown_ShowsEachSecondToZero_CompletesOnceAndStops()
+        public void Timer_CountDownOrUp_ShowsEachSecondToTheEnd_WholeMinutesToo_CompletesOnceAndStops()
         {
-            TestScene.Start<GameScene>();
-            var (timer, ticks, ends) = StartTimer(1.5f, Timer.TimerType.COUNTDOWN);
-            Assert.Equal("01:30", Clock(timer));
+            foreach (var (minutes, type) in new[] {(1.5f, Timer.TimerType.COUNTDOWN), (1f, Timer.TimerType.COUNTDOWN), (1f, Timer.TimerType.COUNTUP)})
+            {
+                TestScene.Start<GameScene>();
+                var (timer, ticks, ends) = StartTimer(minutes, type);
+                int total = (int) (minutes * 60);
+                bool down = type == Timer.TimerType.COUNTDOWN;
+                Assert.Equal(Clock(down ? total : 0), Clock(timer));
 
-            Seconds(95);
-            Assert.Equal(Enumerable.Range(0, 90).Select(i => Clock(89 - i)), ticks);
-            Assert.Equal(new[] {true}, ends);
-            Assert.Equal(Timer.TimerState.OFF, timer.GetTimerState());
+                Seconds(total + 5);
+                Assert.Equal(Enumerable.Range(1, total).Select(i => Clock(down ? total - i : i)), ticks);
+                Assert.Equal(new[] {true}, ends);
+                Assert.Equal(Timer.TimerState.OFF, timer.GetTimerState());
+            }
         }
 
         [Fact]
@@ -247,7 +252,7 @@ namespace Tests
         }
 
         [Fact]
-        public void MatchBots_OnlyBotsChangeBy20_NeverBelowZero_CallbackEachTick()
+        public void MatchBots_OnlyBotsChangeInStepsOf20_NeverBelowZero_CallbackEachTick()
         {
             Services();
             UnityEngine.Random.InitState(1);

@@ -155,6 +155,14 @@ namespace Tests
             var swapped = After(output, "screen");
             Assert.Contains("ActiveMachinesSlots0/machine_sprite: <Machine2>", swapped);
             Assert.Contains("ActiveMachinesSlots1/machine_sprite: <Machine1>", swapped);
+
+            // An active car picked first and a garage car second swap between the lists too.
+            WriteSave("Session", "{\"CurrentPlayerLevel\":2,\"LastReceivedLevel\":2,\"garage\":{\"machinesInGame\":[" +
+                "{\"receivingLevel\":1,\"profit\":25}],\"machinesInGarage\":[{\"receivingLevel\":3,\"profit\":40}]}}");
+            var between = After(Run("click ScreenMainMenu.OnButtonGarage", "click ScreenGarage/ActiveMachinesSlots0/button_slot",
+                "click ScreenGarage/GarageMachinesSlots0/button_slot", "screen"), "screen");
+            Assert.Contains("ActiveMachinesSlots0/machine_sprite: <Machine3>", between);
+            Assert.Contains("GarageMachinesSlots0/machine_sprite: <Machine1>", between);
         }
 
         [Fact]

@@ -383,8 +383,8 @@ namespace Sources
             if (_stateAuto != StateAuto.CRASHING && _stateAuto != StateAuto.PARKING &&
                 _stateAuto != StateAuto.INCORRECT_PARKING)
             {
-                // Uses angularVelocity.y directly, so any negative spin also counts as still.
-                if (_body.velocity.magnitude <= 0.05f && _body.angularVelocity.y <= 0.05f)
+                // Spin either way keeps the car from counting as still.
+                if (_body.velocity.magnitude <= 0.05f && Mathf.Abs(_body.angularVelocity.y) <= 0.05f)
                 {
                     _stateAuto = StateAuto.INCORRECT_PARKING;
                     Debug.Log("IncorrectParking");
@@ -420,7 +420,7 @@ namespace Sources
             {
                 if (_stateAuto != StateAuto.PARKING)
                 {
-                    if (_body.velocity.magnitude <= 0.05f && _body.angularVelocity.y <= 0.05f && !_policeCalling)
+                    if (_body.velocity.magnitude <= 0.05f && Mathf.Abs(_body.angularVelocity.y) <= 0.05f && !_policeCalling)
                     {
                         _policeCalling = true;
                         Vector3 position = transform.position;
@@ -438,7 +438,7 @@ namespace Sources
         {
             if (_stateAuto == StateAuto.PARKING)
             {
-                if (_body.velocity.magnitude <= 0.1f && _body.angularVelocity.y <= 0.1f)
+                if (_body.velocity.magnitude <= 0.1f && Mathf.Abs(_body.angularVelocity.y) <= 0.1f)
                 {
                     Transform transf = transform.GetChild(0).transform;
                     Transform spawnParent = _lastSpaceParking.parent;

@@ -75,6 +75,9 @@ namespace Sources
         {
             if (_engineState == EngineVehicleState.LOOP)
             {
+                // A start clip still waiting for its loop is dropped, so a later start is not cut
+                // short by it.
+                StopAllCoroutines();
                 _engineState = EngineVehicleState.STOP;
                 audioSource.clip = engineStop;
                 audioSource.loop = false;

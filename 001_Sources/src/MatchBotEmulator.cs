@@ -57,7 +57,7 @@ namespace Sources
             // условие для выбора случайной парковки грузовичка
             if (Random.Range(0, Game.Config.BotsComplexityFactor) >= 2)
             {
-                int moneyEearned = Random.Range(1, 2);
+                int moneyEearned = Random.Range(1, 3);
                 multiplayerPlayersData[indexPlayer].MoneyEarned += moneyEearned * 20;
             }
             else

@@ -71,17 +71,16 @@ namespace Sources
             this.backScreen = backScreen;
             Show();
 
+            button_next.SetActive(false);
+            button_pickup.SetActive(false);
+            button_background_next.SetActive(false);
+            button_background_pickup.SetActive(false);
+
             if (sequence.GetSizeSequence() != 0)
             {
                 text_reward_title.text = GameServiceLocator<DataOptions>.Localization.Get("reward_title");
                 text_next_button_title.text = GameServiceLocator<DataOptions>.Localization.Get("next_title");
                 text_pickup_button_title.text = GameServiceLocator<DataOptions>.Localization.Get("pickup_title");
-
-                button_next.SetActive(false);
-                button_pickup.SetActive(false);
-                button_background_next.SetActive(false);
-                button_background_pickup.SetActive(false);
-
 
                 // Я вижу что кнопка все еще не нужна, но придется проверять хотя бы состояние этого триггера.
                 button_background_pickup.interactable = true;

@@ -249,11 +249,15 @@ namespace Sources
 
                     Game.Session.garage.SwapTwoMachinesInGame(currentFirstPickingSlotIndex, currentSecondPickingSlotIndex);
                 }
-                // A garage slot picked first and an active slot second swap between lists; the
-                // other orders of types reach no swap call here, yet still reset and redraw.
+                // A garage slot and an active slot, in either order, swap between lists; two garage
+                // slots reach no swap call here, yet still reset and redraw.
                 if (currentFirstPickMachineSlotType == TypeSlot.GARAGE_SLOT && currentSecondPickMachineSlotType == TypeSlot.ACTIVE_SLOT) //Set Action active machine and in garage machine
                 {
                     Game.Session.garage.SwapMachinesInTypeSlots(currentFirstPickingSlotIndex, currentSecondPickingSlotIndex);
+                }
+                if (currentFirstPickMachineSlotType == TypeSlot.ACTIVE_SLOT && currentSecondPickMachineSlotType == TypeSlot.GARAGE_SLOT)
+                {
+                    Game.Session.garage.SwapMachinesInTypeSlots(currentSecondPickingSlotIndex, currentFirstPickingSlotIndex);
                 }
                 windowGarageMachineInfo.Hide();
                 ResetAllFieldsToDefaultValue();
@@ -291,11 +295,11 @@ namespace Sources
 
         }
         /// <summary>
-        /// The list to read from is chosen by the first pick's slot type, not the second's.
+        /// The list to read from is chosen by the second pick's slot type.
         /// </summary>
         public GarageMachineData GetCurrentSecondPickMachine()
         {
-            if (currentFirstPickMachineSlotType == TypeSlot.ACTIVE_SLOT)
+            if (currentSecondPickMachineSlotType == TypeSlot.ACTIVE_SLOT)
             {
                 return Game.Session.garage.GetDataMachineInGameOfIndex(currentSecondPickingSlotIndex);
             }

@@ -52,9 +52,8 @@ namespace Sources
         {
             base.OnHide();
             ResetScreen();
-            // StopCoroutine with a new iterator does not stop the running one, because it is a
-            // different instance.
-            StopCoroutine(SearchPlayerSetCheck());
+            // Stops the running search.
+            StopAllCoroutines();
         }
 
         private void LocalizationUpdate()
@@ -116,12 +115,11 @@ namespace Sources
         /// </summary>
         private System.Collections.IEnumerator SearchPlayerSetCheck()
         {
-            // Once every rival is checked the match screen opens, but execution goes on to the
-            // wait and the next index lookup.
+            // Once every rival is checked the match screen opens and the search ends.
             if(index == playersInfo.Count)
             {
                 GameServiceLocator.UI.Show<ScreenMultiplayerGame>();
-                StopCoroutine(SearchPlayerSetCheck());
+                yield break;
             }
             yield return new WaitForSeconds(0.4f);
             RivalsPlayerInfoUIObjects[shufflingIndexes[index]].Check.enabled = true;

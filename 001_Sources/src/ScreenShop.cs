@@ -154,9 +154,10 @@ namespace Sources
 
         private void PurchasingIsFailed(StoreProduct product, StoreFailuerReason reason)
         {
-            // A cancelled payment leaves the waiting panel open with no error shown.
+            // A cancelled payment closes the waiting panel with no error shown.
             if (reason.canceled)// if user canceled the payment operation to nothing.
             {
+                HideBackBlackTransparentPanel();
                 return;
             }
             ShowInfoShop(MessageTypeInfoShop.UNKNOWN_ERROR);
@@ -169,8 +170,8 @@ namespace Sources
         }
 
         /// <summary>
-        /// The 30-card pack costs more than the 10-card pack, yet this handler disables
-        /// buttonBuy_3, which is labelled 10 cards.
+        /// The 30-card pack is bought with buttonBuy_4, which this handler disables once the money
+        /// left is below its price.
         /// </summary>
         public void OnPayBigSetCardForMoney(int cost)
         {
@@ -184,7 +185,7 @@ namespace Sources
             // The button is rechecked after paying so that a balance now below the cost blocks
             // another purchase.
             if (Game.Gameplay.GetGameAmountMoney() < cost)
-                buttonBuy_3.interactable = false;
+                buttonBuy_4.interactable = false;
         }
 
         public void OnPayLittleSetCardForMoney(int cost)
@@ -196,7 +197,7 @@ namespace Sources
                 GetMoneyInfo();
             }
             if (Game.Gameplay.GetGameAmountMoney() < cost)
-                buttonBuy_4.interactable = false;
+                buttonBuy_3.interactable = false;
         }
 
         public void OnGetFreeCard()

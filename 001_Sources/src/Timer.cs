@@ -161,6 +161,12 @@ namespace Sources
         {
             if (_timerType == TimerType.COUNTDOWN)
             {
+                // A whole minute borrows 60 seconds before counting down, so 2:00 goes to 1:59.
+                if (_amountSeconds == 0)
+                {
+                    _amountMinutes--;
+                    _amountSeconds = 60;
+                }
                 _amountSeconds--;
 
                 // In countdown the target fields are never set, so this compares against their
@@ -177,18 +183,17 @@ namespace Sources
                 {
                     secondTickCallback.Invoke();
                 }
-
-                if (_amountSeconds == 0)
-                {
-                    _amountMinutes--;
-                    _amountSeconds = 60;
-                }
             }
             if (_timerType == TimerType.COUNTUP)
             {
-                // Seconds roll into minutes at 60. The check runs first, so a target of exactly 60
-                // seconds cannot occur after the % 60 split.
+                // Seconds roll into minutes at 60 before the check, so a whole-minute target is
+                // reached too.
                 _amountSeconds++;
+                if (_amountSeconds == 60)
+                {
+                    _amountMinutes++;
+                    _amountSeconds = 0;
+                }
 
                 if (_amountMinutes == _targerMinutes && _amountSeconds == _targetSeconds)
                 {
@@ -197,11 +202,6 @@ namespace Sources
                 }
                 else
                 {
-                    if (_amountSeconds == 60)
-                    {
-                        _amountMinutes++;
-                        _amountSeconds = 0;
-                    }
                     secondTickCallback.Invoke();
                 }
             }

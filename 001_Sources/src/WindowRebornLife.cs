@@ -70,9 +70,10 @@ namespace Sources
             var callback = new RewardedAdsCallback(this.RebornLifePlayerCallback);
             GameServiceLocator.Ads.ShowRewarded(callback);
             // Both buttons are disabled while the ad runs, so neither a second request nor a close
-            // can happen before the callback.
+            // can happen before the callback; the pending close button is not shown either.
             ButtonADS.interactable = false;
             ButtonClose.SetActive(false);
+            this.StopAllCoroutines();
         }
         /// <summary>
         /// Закрытие окна и вызывает следующий до него - то есть GameOverScreen

@@ -61,12 +61,12 @@ namespace UnityEngine
             foreach (var co in Host.coroutines) if (co.owner == this && co.routine == routine) co.done = true;
         }
 
-        /// <summary>Stops the routines whose iterator came from the named method.</summary>
+        /// <summary>
+        /// Unity stops by name only the routines started by name (StartCoroutine(string)), which
+        /// nothing here does: a routine started from an iterator runs on.
+        /// </summary>
         public void StopCoroutine(string methodName)
         {
-            string prefix = "<" + methodName + ">d__";
-            foreach (var co in Host.coroutines)
-                if (co.owner == this && co.routine.GetType().Name.StartsWith(prefix, StringComparison.Ordinal)) co.done = true;
         }
 
         public void StopAllCoroutines()

@@ -31,6 +31,7 @@ namespace GameFramework.Ads
 
         // Process
         private HandleCoroutine _handle;
+        private IEnumerator _bannerProcess;
 
         // Save
         private DataOptions _options;
@@ -164,8 +165,8 @@ namespace GameFramework.Ads
         }
 
         /// <summary>
-        /// A shown banner at the same position is left alone; a new position hides the old one
-        /// first.
+        /// A shown or waiting banner at the same position is left alone; a new position hides the
+        /// old one first.
         /// </summary>
         private void RequestBanner(BannerPosition position)
         {
@@ -177,7 +178,7 @@ namespace GameFramework.Ads
             
             Debug.Log("#Ads: Request banner");
 
-            if (_banner == AdState.Shown)
+            if (_banner == AdState.Shown || _banner == AdState.Waiting)
             {
                 if (position != _bannerPosition)
                     HideBanner();
@@ -185,7 +186,7 @@ namespace GameFramework.Ads
                     return;
             }
 
-            _handle.StartCoroutine(BannerProcess(position));
+            _handle.StartCoroutine(_bannerProcess = BannerProcess(position));
         }
 
         /// <summary>
@@ -195,7 +196,8 @@ namespace GameFramework.Ads
         public void HideBanner()
         {
             Debug.Log("#Ads: Banner process STOP");
-            _handle.StopCoroutine("BannerProcess");
+            if (_bannerProcess != null)
+                _handle.StopCoroutine(_bannerProcess);
             _banner = AdState.Closed;
 
             foreach (var network in _data.Networks)
@@ -277,7 +279,7 @@ namespace GameFramework.Ads
             _banner = AdState.Ready;
             Debug.Log("#Ads: Banner process SUCCESS");
 
-            _handle.StartCoroutine(BannerProcess(position));
+            _handle.StartCoroutine(_bannerProcess = BannerProcess(position));
         }
 
         public void OnBannerShown()

@@ -35,7 +35,11 @@ namespace GameFramework.Ads.Networks {
         /// </summary>
         bool _npa;
 
+#if UNITY_IOS
+        AdmobKeys keys => _iosKeys;
+#else
         AdmobKeys keys => _androidKeys;
+#endif
         BannerView _bannerAd;
         BannerView _cachedBannerAd;
         InterstitialAd _interstitialAd;
@@ -82,9 +86,11 @@ namespace GameFramework.Ads.Networks {
         }
 
         void OnBannerAdLoaded(object sender, System.EventArgs e) {
-            IsReadyBanner = true;
+            // Only the cached banner's load makes it ready; a banner already shown may load late.
+            if (sender == _cachedBannerAd)
+                IsReadyBanner = true;
             // Detaches after the first load so later loads of this view don't fire it again.
-            _cachedBannerAd.OnAdLoaded -= OnBannerAdLoaded;
+            ((BannerView)sender).OnAdLoaded -= OnBannerAdLoaded;
         }
         void RequestInterstitialAd() {
             if (string.IsNullOrEmpty(keys.Interstitial))

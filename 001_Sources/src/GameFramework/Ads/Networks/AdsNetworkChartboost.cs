@@ -19,7 +19,7 @@ namespace GameFramework.Ads.Networks {
             Chartboost.didCacheRewardedVideo += didCacheRewardedVideo;
             Chartboost.didDismissRewardedVideo += didDismissRewardedVideo;
             Chartboost.didCloseRewardedVideo += didCloseRewardedVideo;
-            Chartboost.didClickRewardedVideo += didCloseRewardedVideo;
+            Chartboost.didClickRewardedVideo += didClickRewardedVideo;
             Chartboost.didInitialize += didInitialize;
 
             Chartboost.Create();
@@ -38,6 +38,10 @@ namespace GameFramework.Ads.Networks {
             Debug.Log("#CB DismissRewarded: " + obj);
             // A dismissal is reported as a cancel. The close event is reported separately.
             _events.OnRewardedCanceled();
+        }
+        void didClickRewardedVideo(CBLocation obj) {
+            // A click leaves the video playing; only its close ends the show.
+            Debug.Log("#CB ClickRewarded: " + obj);
         }
         void didCloseRewardedVideo(CBLocation obj) {
             Debug.Log("#CB CloseRewarded: " + obj);

@@ -11,7 +11,11 @@ namespace GameFramework.Ads.Networks {
         const string rewardedVideo = "rewardedVideo";
         public override void Init(IAdNetworkEvents events, bool hasConsent) {
             base.Init(events, hasConsent);
+#if UNITY_IOS
+            Advertisement.Initialize(_iosGameId);
+#else
             Advertisement.Initialize(_androidGameId);
+#endif
             // Consent goes through "gdpr" metadata as the string "true" or "false".
             MetaData gdpr = new MetaData("gdpr");
             gdpr.Set("consent", hasConsent ? "true" : "false");
@@ -24,7 +28,11 @@ namespace GameFramework.Ads.Networks {
             Advertisement.Show(rewardedVideo, _options);
         }
         void OnRewarded(ShowResult showResult) {
-            _events.OnRewardedComplete();
+            // Only a video watched to the end is rewarded; a skipped or failed one is a cancel.
+            if (showResult == ShowResult.Finished)
+                _events.OnRewardedComplete();
+            else
+                _events.OnRewardedCanceled();
             // The result comes when the video is closed; the module waits for that close.
             _events.OnRewardedClose();
         }
