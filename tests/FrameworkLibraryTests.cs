@@ -12,7 +12,7 @@ using static Tests.FrameworkTests;
 namespace Tests
 {
     /// <summary>
-    /// Job 17: the framework's library calls, and the localization fallbacks.
+    /// The framework's library calls, and the localization fallbacks.
     /// </summary>
     public class FrameworkLibraryTests
     {

@@ -18,8 +18,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The framework's run-time jobs (14-16, 18) and the rules they rest on, through a plain
-    /// GameScene.
+    /// The framework's run-time jobs (ads, the store button, input, launch tracking) and the rules
+    /// they rest on, through a plain GameScene.
     /// </summary>
     public class FrameworkTests
     {

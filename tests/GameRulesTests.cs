@@ -13,7 +13,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Issue 4: the rules the game's jobs rest on - level and money, cards, gifts, the garage, the
+    /// The rules the game's jobs rest on - level and money, cards, gifts, the garage, the
     /// match timer and bots, the daily bonus and the free gift.
     /// </summary>
     public class GameRulesTests
