@@ -15,7 +15,7 @@ namespace Sources
 
         public void ResetEvalutionState()
         {
-            _evaluationСompleted = false;
+            _evaluationCompleted = false;
         }
 
         public void OnAwake()
@@ -37,7 +37,7 @@ namespace Sources
                 // which ParkingSuccessful ignores.
                 if ((Mathf.Abs(rgbd.velocity.z) <= 0.05f) && (Mathf.Abs(rgbd.angularVelocity.y) <= 0.05f))
                 {
-                    _evaluationСompleted = true;
+                    _evaluationCompleted = true;
                     _characterBehaviour.GetNextSideParkingSpace();
 
                     // With a perfect error of 5, yaw from 175 to 185 is perfect, bounds included;
@@ -68,7 +68,7 @@ namespace Sources
 
         void OnTriggerStay(Collider other)
         {
-            if (_evaluationСompleted)
+            if (_evaluationCompleted)
                 return;
 
             CheckParkingQuality(ref other);
@@ -77,6 +77,6 @@ namespace Sources
         private CharacterBehaviour _characterBehaviour;
 
         private Rigidbody rgbd;
-        private bool _evaluationСompleted;
+        private bool _evaluationCompleted;
     }
 }
