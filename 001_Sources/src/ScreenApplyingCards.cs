@@ -131,8 +131,8 @@ namespace Sources
         {
             var newCard = Instantiate(sample_card, parentForSpawnCards);    
             var newCardBehaviour = newCard.GetComponent<CardInfo>();
-            var appCarData = sequence.GetApplyingCardDataOfIndex(index);
-            SetDataInfoCardSecondPass(ref newCardBehaviour, ref appCarData);
+            var applyingCardData = sequence.GetApplyingCardDataOfIndex(index);
+            SetDataInfoCardSecondPass(ref newCardBehaviour, ref applyingCardData);
             // Placed as first sibling so each new card draws behind the cards already dealt.
             newCard.transform.SetAsFirstSibling();
             onNextCardCallback += newCardBehaviour.OnSwapeCard;

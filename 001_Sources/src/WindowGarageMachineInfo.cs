@@ -60,8 +60,8 @@ namespace Sources
         {
             GarageMachineData garageMachineData = this.screenGarage.GetCurrentFirstPickMachine();
             text_level_machine_title.text = GameServiceLocator.Localization.Get("level_title") + garageMachineData.GetProgressLevel();
-            string arage_name_title = "machine_name_title_level_" + garageMachineData.GetReceivingLevel();
-            text_name_machine_title.text = GameServiceLocator.Localization.Get(arage_name_title);
+            string machine_name_title_locale = "machine_name_title_level_" + garageMachineData.GetReceivingLevel();
+            text_name_machine_title.text = GameServiceLocator.Localization.Get(machine_name_title_locale);
             machine_sprite.overrideSprite = garageMachineData.GetSprite();
             text_machine_profit_title.text = GameServiceLocator.Localization.Get("profit_title");
             // Profit is shown with a "$" prefix, so 150 becomes "$150".
