@@ -92,7 +92,7 @@ namespace Sources
             // Backs the car up 8 units from where the last drift began, e.g. a drift started at z
             // = -50 resets to z = -58.
             transform.position = _lastPreDriftPosition - new Vector3(0.0f, 0.0f, 8.0f);
-            transform.rotation = new Quaternion(0.0f, 0.0f, 0.0f, 1.0f);
+            transform.rotation = Quaternion.identity;
 
             _body.velocity = Vector3.zero;
             _body.drag = _rigidbodyDrag;
@@ -423,8 +423,7 @@ namespace Sources
                     if (_body.velocity.magnitude <= 0.05f && Mathf.Abs(_body.angularVelocity.y) <= 0.05f && !_policeCalling)
                     {
                         _policeCalling = true;
-                        Vector3 position = transform.position;
-                        Game.Gameplay.CallPoliceMachine(position, transform.parent);
+                        Game.Gameplay.CallPoliceMachine(transform.position, transform.parent);
                     }
                 }
             }
@@ -452,13 +451,12 @@ namespace Sources
 
                     if (Game.Config.PlayerDublicateMachinesPrefabs.Count > 0)
                     {
-                        Vector3 eulerAngles = transf.eulerAngles;
                         // Duplicate prefabs are indexed by receiving level minus one, so levels
                         // start at 1 and must not exceed the list.
                         GameObject parkingMachine = Game.ParkingMachines.Spawn(
                             Game.Config.PlayerDublicateMachinesPrefabs[_machineData.GetReceivingLevel() - 1],
                             _lastSpaceParking.parent,
-                            transf.position, Quaternion.Euler(eulerAngles));
+                            transf.position, Quaternion.Euler(transf.eulerAngles));
                         // Reparented to the space's parent so the copy outlives the space marker
                         // that was just unspawned.
                         parkingMachine.transform.parent = spawnParent;
@@ -475,11 +473,10 @@ namespace Sources
 
             if (Game.Config.PlayerDublicateMachinesPrefabs.Count > 0)
             {
-                Vector3 eulerAngles = transf.eulerAngles;
                 GameObject parkingMachine = Game.ParkingMachines.Spawn(
                     Game.Config.PlayerDublicateMachinesPrefabs[_machineData.GetReceivingLevel() - 1],
                     transform.parent,
-                    transf.position, Quaternion.Euler(eulerAngles));
+                    transf.position, Quaternion.Euler(transf.eulerAngles));
 
                 parkingMachine.transform.GetComponent<SettingsMachineMultiplayerBehaviour>()
                     .SetBehaviourSettings(transcluentMode);
