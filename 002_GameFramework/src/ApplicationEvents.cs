@@ -8,25 +8,25 @@ namespace GameFramework
 	/// </summary>
 	public sealed class ApplicationEvents
 	{
-		public event Action<System.Boolean> OnFocus;
-		public event Action<System.Boolean> OnPause;
-		public event Action<System.String> OnSceneLoaded;
+		public event Action<bool> OnFocus;
+		public event Action<bool> OnPause;
+		public event Action<string> OnSceneLoaded;
 		public event Action<DataOptions> OnChangeOptions;
 		public event Action OnClosing;
 		public event Action OnPrepareSavingData;
 
-		internal void FireOnFocus(Boolean value) {
+		internal void FireOnFocus(bool value) {
 			OnFocus.FireUnique(value);
 		}
 
-		internal void FireOnPause(Boolean value) {
+		internal void FireOnPause(bool value) {
 			OnPause.FireUnique(value);
 		}
 
 		/// <summary>
 		/// Fires this after scene execute has started
 		/// </summary>
-		internal void FireOnSceneLoaded(System.String value) {
+		internal void FireOnSceneLoaded(string value) {
 			GameServiceLocator<DataOptions>.Events.Send(this.OnSceneLoaded, value);
 		}
         

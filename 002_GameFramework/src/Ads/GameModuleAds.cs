@@ -573,7 +573,7 @@ namespace GameFramework.Ads
                 {
                     if (network is IAdRewarded)
                     {
-                        if (((IAdRewarded)network).IsReadyRewarded)
+                        if (network.IsReadyRewarded)
                         {
                             GameEventsExtention.SendEvent(OnRewardedState, true);
                             yield break;

@@ -57,7 +57,7 @@ namespace GameFramework.Obscured {
 			// when unchecked.
 			var value = input.Decrypt() + 1;
 
-			input._value = input.Encrypt(value); ;
+			input._value = input.Encrypt(value);
 			input._debug = value;
 			return input;
 		}
